@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class AIenemy : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+        InvokeRepeating("autoFire", 30, 8);
+	}
+	
+	public void autoFire () {
+		gameObject.BroadcastMessage("fireCannons", 1, SendMessageOptions.DontRequireReceiver);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HyperSleep : MonoBehaviour {	
+	void Update() {
+		animation.Play("HyperSleepOpen");
+		audio.Play();
+		enabled = false;
+	}
+}
