@@ -8,6 +8,6 @@ public class AIenemy : MonoBehaviour {
 	}
 	
 	public void autoFire () {
-		gameObject.BroadcastMessage("fireCannons", 1, SendMessageOptions.DontRequireReceiver);
+		gameObject.BroadcastMessage("fireRightCannons", SendMessageOptions.DontRequireReceiver);
 	}
 }

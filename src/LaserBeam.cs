@@ -43,6 +43,8 @@ public class LaserBeam : MonoBehaviour
                     {
                         mcTarget.mc_instantDamage(totalDamage);
 
+                        totalDamage = 0;
+
                         timeStart = Time.time + 0.1f;
                     }
                 }

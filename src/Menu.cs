@@ -115,8 +115,8 @@ public class Menu : MonoBehaviour
             if(GUILayout.Button("Clear Save Data"))
             {
             	PlayerPrefs.DeleteAll();
-                PlayerManager.instance.pm_username = Kongregate.username;
-                PlayerManager.instance.pm_loadData(Kongregate.username);
+                PlayerManager.instance.pm_username = tempName;
+                PlayerManager.instance.pm_loadData(tempName);
             }
             if (GUILayout.Button("Ok!"))
             {

@@ -319,7 +319,7 @@ public class MeteorBlaster : MonoBehaviour {
 
         gameObject.SendMessage("Upgradable_updateLevel", level, SendMessageOptions.DontRequireReceiver);
 
-        reactionSpeed = initReactionSpeed * (level * incReactionSpeed);
+        reactionSpeed = initReactionSpeed + (level * incReactionSpeed);
         fireRange = initFireRange + (level * incFireRange);
         fireRate = initFireRate - (level * incFireRate);
         firePower = initFirePower + (level * incFirePower);

@@ -78,6 +78,7 @@ public class ShipManager : MonoBehaviour
                 {
                     StopAllCoroutines();
                     Debug.Log("Destination REACHED!");
+                    PlayerManager.instance.pm_endMission(true);
                 }
                 else if (currentNode == SceneBuilder.pathCollection.Count - 1 && SceneBuilder.loopedPath)
                 {

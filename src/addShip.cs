@@ -3,7 +3,7 @@ using System.Collections;
 
 public class addShip : MonoBehaviour {
 
-string addShipURL = "http://ships.example/addShip.php";
+public string addShipURL = "http://ships.example/addShip.php";
 string username1 = "TestCaptain";
 string ship1 = "A new Ship";
 

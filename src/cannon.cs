@@ -1,6 +1,6 @@
 /*
  * Spawns a projectile at the cannon tip carrying the current damage settings, and for staggered
- * broadsides asks its parents to play a sound in that frame's LateUpdate.
+ * broadsides asks its parents to play a sound in the next LateUpdate.
  */
 using UnityEngine;
 
@@ -25,8 +25,9 @@ public class cannon : MonoBehaviour {
 	}
 	
 	public void LateUpdate(){
-		if(curFrame==Time.frameCount){
+		if(curFrame!=0){
 		SendMessageUpwards("playSound",SendMessageOptions.DontRequireReceiver);
+		curFrame=0;
 		}
 	}
 	

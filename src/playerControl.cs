@@ -26,6 +26,7 @@ public class playerControl : MonoBehaviour {
 		myID = DataEx.myID;
 		myShip = DataEx.playerShipTransforms[myID];
 		myShipManager = DataEx.playerShipManagers[myID];
+		myShipManager.PlayerControl = this;
 		shipMaxSpeed = myShipManager.calculateTotalSpeed();
 		shipSpeed = shipMaxSpeed;
 		changeArmament(0);

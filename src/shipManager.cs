@@ -158,6 +158,10 @@ public class shipManager : MonoBehaviour {
 		StartCoroutine(fireCannons(rightSideCannon));
 	}
 	
+	public void playSound(){
+		audio.Play();
+	}
+	
 	// Initial components!
 	public void initAllComponents(){
 		gameLanes = GameObject.Find("Lanes").GetComponent<laneManager>();
