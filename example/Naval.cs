@@ -44,7 +44,7 @@ public static partial class Scenes
         for (int i = 0; i < 3; i++)
         {
             Transform holder = Host.Prefab("Holder" + i, slot).transform;
-            holder.localPosition = new Vector3(0, 0, 2 * i - 2);
+            holder.localPosition = new Vector3(0, 0, 1.5f * i - 1.5f);
             holder.localRotation = Quaternion.Euler(0, 90 * side, 0);
         }
         return slot;
@@ -77,7 +77,7 @@ public static partial class Scenes
         ship.AddComponent<AudioSource>().clip = new AudioClip { length = 0.1f };
         shipManager manager = ship.AddComponent<shipManager>();
         Hits(ship, "Hull", Vector3.zero, 3);
-        Hits(ship, "SailCloth", new Vector3(0, 4, 0), 2);
+        Hits(ship, "SailCloth", new Vector3(0, 5, 0), 2.5f);
         manager.cannonLeftSlot = Slot(ship, "CannonsLeft", -1);
         manager.cannonRightSlot = Slot(ship, "CannonsRight", 1);
         manager.leftSideCannon = new[] { new cannonInfo(), new cannonInfo(), new cannonInfo() };

@@ -21,8 +21,9 @@ public static partial class Scenes
         return g;
     }
 
-    // The numbered on-screen texts: 0 HP, 1 SpaceRocks, 4 UpgradePoints and 9 speed on the top bar, 5 messages,
-    // 2 the "Press E" prompt, 3 and 8 mounted help, 6 the upgrade hint (shown in build mode), 7 the comet warning.
+    // The numbered on-screen texts: 0 HP, 1 SpaceRocks, 4 UpgradePoints and 9 speed on the top bar (shown in a
+    // mission), 5 messages, 2 the "Press E" prompt, 3 and 8 mounted help, 6 the upgrade hint (shown in build mode),
+    // 7 the comet warning.
     static void GUITexts(bool build)
     {
         GUIManager gm = new GameObject("GUIManager").AddComponent<GUIManager>();
@@ -33,7 +34,7 @@ public static partial class Scenes
         for (int i = 0; i < 10; i++)
         {
             gm.guiTexts[i] = Text("GUIText " + i, gm.transform, texts[i]).GetComponent<GUIText>();
-            gm.guiTexts[i].enabled = i == 0 || i == 1 || i == 4 || i == 9 || (build && i == 6);
+            gm.guiTexts[i].enabled = build ? i == 6 : i == 0 || i == 1 || i == 4 || i == 9;
         }
     }
 
@@ -107,7 +108,7 @@ public static partial class Scenes
         scan.IntegrationLine = Host.Prefab("IntegrationLine");
         scan.IntegrationLine.AddComponent<LineRenderer>();
         scan.laymask = meteors;
-        Clip(scanTron, "Scan");
+        scanTron.AddComponent<Animation>();
 
         GameObject booster = Equipment("Booster", new[] { "Capacity", "Speed" }, new[] { 200, 1f }, new[] { 20, 0.3f });
         booster.AddComponent<Booster>().particle = Child("Particle", booster, new Vector3(0, 0, -0.5f));

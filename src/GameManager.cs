@@ -144,6 +144,7 @@ public class GameManager : MonoBehaviour {
                     showMainMenu = false;
                 }else if (GUILayout.Button("Retreat!")) {
                     PlayerManager.instance.pm_saveData();
+                    showMainMenu = false;
                     Application.LoadLevel(0);
                 }
                 GUILayout.EndVertical();

@@ -42,7 +42,6 @@ public class LaserBeam : MonoBehaviour
                     if (timeStart < Time.time)
                     {
                         mcTarget.mc_instantDamage(totalDamage);
-
                         totalDamage = 0;
 
                         timeStart = Time.time + 0.1f;

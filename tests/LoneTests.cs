@@ -102,7 +102,7 @@ public class LoneTests
         buttons.projectilePlane = plane;
         Host.Frame();
         Assert.Equal(12, wheel.transform.childCount);
-        foreach (Transform p in wheel) Assert.Equal(0.1f, p.localPosition.y, 3);
+        foreach (Transform p in wheel.transform) Assert.Equal(0.1f, p.localPosition.y, 3);
         Assert.Equal(new Vector3(-4.5f, 0.1f, 1), wheel.transform.GetChild(0).localPosition);
         Assert.True(wheel.transform.GetChild(6).localPosition.z > 4);
         var cam = new GameObject("cam") { tag = "MainCamera" };
@@ -223,9 +223,9 @@ public class LoneTests
         moon.planet = new GameObject("sun").transform; moon.orbitspeed = 90; moon.OrbitRotation = Vector3.up;
         moon.transform.position = new Vector3(0, 0, 5);
         Run("wait 1");
-        Assert.Equal(new Vector3(0, 0, -10), planet.transform.position);
+        Assert.True(planet.transform.position == new Vector3(0, 0, -10));
         Assert.Equal(45f, planet.transform.eulerAngles.y, 1);
-        Assert.Equal(new Vector3(5, 0, 0), moon.transform.position);
+        Assert.True(moon.transform.position == new Vector3(5, 0, 0));
         Assert.True(Vector3.Dot(moon.transform.forward, -moon.transform.position.normalized) > 0.99f);
     }
 }

@@ -54,9 +54,10 @@ namespace UnityEngine
 
         internal static void NextFrame()
         {
-            down = new HashSet<string>(toPress.Where(k => !held.Contains(k)));
             up = new HashSet<string>(toRelease.Where(held.Contains));
-            held.UnionWith(down); held.ExceptWith(up);
+            held.ExceptWith(up);
+            down = new HashSet<string>(toPress.Where(k => !held.Contains(k)));
+            held.UnionWith(down);
             toPress.Clear(); toRelease.Clear();
         }
         static string Name(KeyCode k) => k switch

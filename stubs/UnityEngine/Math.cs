@@ -68,6 +68,7 @@ namespace UnityEngine
         public float x, y, z, w;
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+        public override string ToString() => "(" + string.Join(", ", Array.ConvertAll(new[] { x, y, z, w }, v => v.ToString("F1", CultureInfo.InvariantCulture))) + ")";
 
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {

@@ -244,7 +244,7 @@ namespace UnityEngine
 
     public class NetworkView : Behaviour
     {
-        /// <summary>All/AllBuffered call the [RPC] method on this object's scripts at once; every mode but those goes to the server, the rest to the connections.</summary>
+        /// <summary>All/AllBuffered call the [RPC] method on this object's scripts at once; every mode goes to the remote players.</summary>
         public void RPC(string name, RPCMode mode, params object[] args)
         {
             if (mode == RPCMode.All || mode == RPCMode.AllBuffered)
@@ -253,8 +253,7 @@ namespace UnityEngine
                     MethodInfo m = b.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (m != null && m.IsDefined(typeof(RPC))) m.Invoke(b, args);
                 }
-            if (mode != RPCMode.All || Network.isServer)
-                foreach (NetworkPlayer p in mode == RPCMode.Server ? new[] { default(NetworkPlayer) } : Network.connections) RPC(name, p, args);
+            foreach (NetworkPlayer p in mode == RPCMode.Server ? new[] { default(NetworkPlayer) } : Network.connections) RPC(name, p, args);
         }
 
         /// <summary>No other peer runs here: the call is logged.</summary>
