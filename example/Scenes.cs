@@ -81,7 +81,7 @@ public static partial class Scenes
         GameObject pod = Equipment("HyperSleep", null, null, null);
         pod.AddComponent<HyperSleep>();
         Clip(pod, "HyperSleepOpen");
-        pod.AddComponent<AudioSource>();
+        pod.AddComponent<AudioSource>().clip = new AudioClip { length = 1 };
 
         GameObject mb = Equipment("MeteorBlaster", new[] { "Fire Range", "Fire Rate", "Fire Power", "Reaction Speed" },
             new[] { 350, 0.75f, 20, 4 }, new[] { 75, 0.06f, 5, 1.2f });

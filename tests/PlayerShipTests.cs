@@ -89,7 +89,7 @@ public class PlayerShipTests
         Assert.Equal(Piece("ScanTron_1_3"), Piece("MeteorBlaster_1_3").GetComponent<aiIntegratable>().AiGetOwner());
         GameObject pod = Piece("HyperSleep_1_0");
         Assert.True(Vector3.Distance(pod.transform.position + new Vector3(0, 0.5f, -0.127f), FPS.transform.position) < 0.001f);
-        Assert.True(pod.animation.isPlaying);
+        Assert.True(pod.animation.isPlaying && pod.audio.isPlaying);
         Assert.False(pod.GetComponent<HyperSleep>().enabled);
         Assert.Contains("Used is 2.2727273  Current Speed is 1.2704545 Load is (5/220)", Host.Log);
         Assert.True(Shows("Text: Speed: 1.3") && Shows("Text: HP: 100"));
@@ -117,7 +117,9 @@ public class PlayerShipTests
         Assert.Contains("Destination REACHED!", Host.Log);
         Assert.Equal(0, Application.loadedLevel);
         Assert.Equal(2, PlayerPrefs.GetInt("player01_levelCap"));
-        Run("frames 1\nclick 2\nframes 1");
+        Run("frames 1");
+        Assert.True(Shows("Button: Back to Main Menu"));
+        Run("click 2\nframes 1");
         Assert.True(Shows("Button: Launch Mission") && Shows("Button: My SpaceShip"));
         Run("click 3\nframes 1");
         Assert.True(Shows("Label: Must finish prior level first!"));
@@ -226,8 +228,10 @@ public class PlayerShipTests
         GameObject orbit = GameObject.Find("/FPSOrbit");
         Assert.True(orbit && !FPS.activeSelf);
         Assert.Equal(GameManager.instance.playerParent.transform, orbit.GetComponent<MouseOrbit>().target);
-        Run("key left ctrl\nframes 1");
-        Assert.True(FPS.activeSelf && !orbit.activeSelf);
+        Run("hold q\nframes 1");
+        Assert.False(Screen.lockCursor);
+        Run("release q\nframes 1\nkey left ctrl\nframes 1");
+        Assert.True(FPS.activeSelf && !orbit.activeSelf && Screen.lockCursor);
         Run("hold q\nframes 1");
         Assert.False(Screen.lockCursor);
         Run("release q\nframes 1");
@@ -266,9 +270,15 @@ public class PlayerShipTests
         Assert.True(Shows("Label: MeteorBlaster      Level: 2/10     UpgradePoints: 0"));
         Run("click Close\nframes 1");
         Assert.False(Shows("Button: Increase Level"));
+        Run("hold q\nframes 1");
+        Assert.False(Screen.lockCursor);
+        // the ScanTron lets go of the Blaster it controls
+        Run("release q\naxis Mouse X 12\nframes 1\naxis Mouse X 0\nkey r\nclick Start Integrating\naxis Mouse X 12\nframes 1\naxis Mouse X 0");
+        Run("mouse 400 300\nkey mouse 0\nframes 1\nclick Apply Integration\nframes 1");
+        Assert.Null(Object.FindObjectOfType(typeof(LineRenderer)));
         Run("click Save and Exit\nframes 1");
         Assert.Equal(0, Application.loadedLevel);
-        Assert.Contains("MeteorBlaster_2_3", PlayerPrefs.GetString("player01_ship"));
+        Assert.Contains("MeteorBlaster_2_2", PlayerPrefs.GetString("player01_ship"));
     }
 
     [Fact]
