@@ -230,7 +230,7 @@ namespace UnityEngine
             Time.time = Time.frameCount * 0.02f;
             Input.NextFrame();
             World.screen.Clear();
-            var list = World.Behaviours().ToList();
+            var list = World.Behaviours().Where(b => b.enabledFlag).ToList();
             Each(list, b => { if (!b.started) { b.started = true; World.Call(b, "Start"); } });
             Each(list, b => World.Call(b, "FixedUpdate"));
             Physics.Step();
