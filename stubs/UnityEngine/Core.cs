@@ -27,7 +27,6 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Object ob ? this == ob : o == null && IsNull(this);
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
-        public int GetInstanceID() => base.GetHashCode();
 
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, position, rotation);
@@ -36,7 +35,6 @@ namespace UnityEngine
         {
             if (obj && (obj.destroyAt < 0 || obj.destroyAt > Time.time + t)) { obj.destroyAt = Time.time + t; World.doomed.Add(obj); }
         }
-        public static void DestroyImmediate(Object obj) => World.Kill(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -55,12 +53,11 @@ namespace UnityEngine
         public int layer;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] types)
+        public GameObject(string name)
         {
             this.name = name;
             components.Add(new Transform { gameObject = this });
             World.objects.Add(this);
-            foreach (Type t in types) AddComponent(t);
         }
 
         public Transform transform => (Transform)components[0];
@@ -136,7 +133,6 @@ namespace UnityEngine
         public Camera camera => GetComponent<Camera>();
         public NetworkView networkView => GetComponent<NetworkView>();
         public GUIText guiText => GetComponent<GUIText>();
-        public ParticleEmitter particleEmitter => GetComponent<ParticleEmitter>();
 
         public static GameObject Find(string name)
         {
@@ -148,7 +144,6 @@ namespace UnityEngine
                 found = found.SelectMany(g => g.transform.children).Where(t => t.name == p && t.gameObject.activeInHierarchy).Select(t => t.gameObject);
             return found.FirstOrDefault();
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) => World.Active().Where(g => g.tag == tag).ToArray();
     }
 
@@ -166,7 +161,6 @@ namespace UnityEngine
         public Camera camera => go.camera;
         public NetworkView networkView => go.networkView;
         public GUIText guiText => go.guiText;
-        public ParticleEmitter particleEmitter => go.particleEmitter;
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T GetComponent<T>() where T : Component => go.GetComponent<T>();
         public Component GetComponent(string type) => go.GetComponent(type);
@@ -212,14 +206,10 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)World.Method(GetType(), methodName, 0).Invoke(this, null));
         public void StopAllCoroutines() { foreach (var c in routines) c.done = true; routines.Clear(); }
-        public void Invoke(string methodName, float time) => invokes.Add((methodName, Time.time + time, float.NaN));
         public void InvokeRepeating(string methodName, float time, float repeatRate) => invokes.Add((methodName, Time.time + time, repeatRate));
         public void CancelInvoke() => invokes.Clear();
-        public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.name == methodName);
         public bool IsInvoking(string methodName) => invokes.Any(i => i.name == methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -273,11 +263,9 @@ namespace UnityEngine
         public Transform Find(string path)
         {
             Transform t = this;
-            foreach (string p in path.Split('/')) { t = t?.children.FirstOrDefault(c => c.name == p); }
+            foreach (string p in path.Split('/')) t = t?.children.FirstOrDefault(c => c.name == p);
             return t;
         }
-        public Transform FindChild(string name) => Find(name);
-        public void DetachChildren() { foreach (Transform c in children.ToList()) c.parent = null; }
 
         public Transform parent
         {
@@ -314,7 +302,6 @@ namespace UnityEngine
         public Vector3 up => rotation * Vector3.up;
         public Vector3 right => rotation * Vector3.right;
         public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
-        public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -323,11 +310,9 @@ namespace UnityEngine
             return new Vector3(l.x / s.x, l.y / s.y, l.z / s.z);
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
             position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
         public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self)
         {
             Quaternion q = Quaternion.Euler(eulerAngles);
@@ -335,11 +320,6 @@ namespace UnityEngine
             else rotation = q * rotation;
         }
         public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, relativeTo == Space.Self ? TransformDirection(axis) : axis);
-            rotation = q * rotation;
-        }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -347,10 +327,9 @@ namespace UnityEngine
             rotation = q * rotation;
         }
         public void LookAt(Transform target) => LookAt(target.position);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        public void LookAt(Vector3 worldPosition)
         {
-            if (worldPosition != position) rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
+            if (worldPosition != position) rotation = Quaternion.LookRotation(worldPosition - position);
         }
     }
 

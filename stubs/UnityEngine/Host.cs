@@ -10,20 +10,18 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Escape, LeftControl, Space, Q, E, R, H, W, Mouse0, Mouse1 }
+    public enum KeyCode { Escape, LeftControl }
 
     public static class Time
     {
         public static float time { get; internal set; }
         public static float deltaTime => 0.02f;
-        public static float fixedDeltaTime => 0.02f;
         public static int frameCount { get; internal set; }
     }
 
     public static class Debug
     {
         public static void Log(object message) { string s = message?.ToString() ?? "Null"; Console.WriteLine(s); Host.Log.Add(s); }
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Log(message);
         public static void DrawLine(Vector3 start, Vector3 end) => World.screen.Add("Line: " + start + " -> " + end);
         public static void DrawLine(Vector3 start, Vector3 end, Color color) => DrawLine(start, end);
@@ -60,23 +58,16 @@ namespace UnityEngine
             held.UnionWith(down);
             toPress.Clear(); toRelease.Clear();
         }
-        static string Name(KeyCode k) => k switch
-        {
-            KeyCode.LeftControl => "left ctrl", KeyCode.Mouse0 => "mouse 0", KeyCode.Mouse1 => "mouse 1", _ => k.ToString().ToLowerInvariant()
-        };
+        static string Name(KeyCode k) => k == KeyCode.LeftControl ? "left ctrl" : "escape";
         static string Button(string b) => b switch { "Fire1" => "mouse 0", "Fire2" => "mouse 1", "Jump" => "space", _ => b };
         public static bool GetKey(string name) => held.Contains(name);
         public static bool GetKeyDown(string name) => down.Contains(name);
         public static bool GetKeyUp(string name) => up.Contains(name);
-        public static bool GetKey(KeyCode key) => GetKey(Name(key));
         public static bool GetKeyDown(KeyCode key) => GetKeyDown(Name(key));
-        public static bool GetKeyUp(KeyCode key) => GetKeyUp(Name(key));
         public static bool GetButton(string name) => GetKey(Button(name));
         public static bool GetButtonDown(string name) => GetKeyDown(Button(name));
         public static bool GetButtonUp(string name) => GetKeyUp(Button(name));
-        public static bool GetMouseButton(int button) => GetKey("mouse " + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown("mouse " + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp("mouse " + button);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
     }
 
@@ -247,8 +238,7 @@ namespace UnityEngine
                 {
                     var inv = b.invokes[i];
                     if (inv.at > Time.time + 1e-4f) continue;
-                    if (float.IsNaN(inv.rate)) b.invokes.RemoveAt(i--);
-                    else b.invokes[i] = (inv.name, inv.rate > 0 ? inv.at + inv.rate : Time.time + 0.02f, inv.rate);
+                    b.invokes[i] = (inv.name, inv.rate > 0 ? inv.at + inv.rate : Time.time + 0.02f, inv.rate);
                     World.Call(b, inv.name);
                 }
             }
