@@ -61,7 +61,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         internal bool inScene => !transform.root.gameObject.asset && !destroyed;
         public bool activeSelf => activeFlag;
         public bool activeInHierarchy => activeFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);

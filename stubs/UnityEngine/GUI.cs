@@ -17,8 +17,6 @@ namespace UnityEngine
         internal static int sliderCount;
 
         internal static void BeginPass() { sliderCount = 0; }
-        // A click or slide no control took stays pending; the host clears it after the frame.
-        internal static void EndPass() { }
 
         static void Show(string line) { World.screen.Add(line); }
 

@@ -245,7 +245,6 @@ namespace UnityEngine
             Each(list, b => World.Call(b, "LateUpdate"));
             GUI.BeginPass();
             Each(list, b => World.Call(b, "OnGUI"));
-            GUI.EndPass();
             pendingClick = null; pendingSlideIndex = -1;
             foreach (Object o in World.doomed.Where(o => o.destroyAt <= Time.time + 1e-4f).ToList()) { World.doomed.Remove(o); World.Kill(o); }
             lastScreen = World.screen.ToList();
