@@ -3,12 +3,12 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class LoneTests
 {
-    static void Run(string commands) => Host.Run(new StringReader(commands));
     static Transform Child(GameObject parent, string name, Vector3 local)
     {
         var g = new GameObject(name);

@@ -6,10 +6,10 @@ using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class NavalTests
 {
-    static void Run(string commands) => Host.Run(new StringReader(commands));
     static netDataExchange Match(string commands)
     {
         Host.Reset();
@@ -115,6 +115,9 @@ public class NavalTests
         Run("wait 1");
         Assert.True(Ship(1).shipAtts.shipmaxDurability <= 0);
         Assert.All(Ship(1).GetComponents<MonoBehaviour>(), s => Assert.False(s.enabled));
+        Run("wait 3");
+        Assert.True(Ship(1).transform.position.y < -1);
+        Assert.Equal(0, Ship(2).transform.position.y);
     }
 
     static int Refused(int id) => Host.Log.Count(l => l == "Player " + id + " SAILS cannot receive anymore damage ");

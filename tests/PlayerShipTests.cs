@@ -4,12 +4,12 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class PlayerShipTests
 {
     const string FreeBlaster = "HyperSleep_1_0,0,0,0;MeteorBlaster_1_0,0,0.5,1;ScanTron_1_3,0,0.5,-1;Booster_1_0,0,0,-2";
 
-    static void Run(string commands) => Host.Run(new StringReader(commands));
     static bool Shows(string line) => Host.ScreenText().Contains(line);
     static PlayerManager Player => PlayerManager.instance;
     static GameObject Piece(string name) => GameObject.Find("/Player/Cannon Group 0/" + name);

@@ -19,7 +19,18 @@ public static class ShipServer
         HttpListener server = new HttpListener();
         server.Prefixes.Add("http://127.0.0.1:" + port + "/");
         server.Start();
-        new Thread(() => { try { while (true) Answer(server.GetContext()); } catch (Exception) { } }) { IsBackground = true }.Start();
+        new Thread(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    HttpListenerContext request = server.GetContext();
+                    try { Answer(request); } catch (Exception) { request.Response.Abort(); }
+                }
+            }
+            catch (Exception) { }
+        }) { IsBackground = true }.Start();
         return server;
     }
 

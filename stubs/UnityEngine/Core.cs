@@ -233,7 +233,9 @@ namespace UnityEngine
             while (!done && stack.Count > 0)
             {
                 IEnumerator e = stack.Peek();
-                if (!e.MoveNext()) { stack.Pop(); continue; }
+                bool more;
+                try { more = e.MoveNext(); } catch (Exception x) { World.Thrown(x); break; }
+                if (!more) { stack.Pop(); continue; }
                 object y = e.Current;
                 int frame = Time.frameCount;
                 if (y is WaitForSeconds w) { float until = Time.time + w.seconds; waiting = () => Time.time >= until - 1e-4f; }

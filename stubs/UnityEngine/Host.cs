@@ -105,10 +105,12 @@ namespace UnityEngine
             if (args != null && arg != null && !m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) args[0] = Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture);
             object r;
             try { r = m.Invoke(b, args); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            catch (TargetInvocationException e) { Thrown(e); return true; }
             if (r is IEnumerator e2) b.StartCoroutine(e2);
             return true;
         }
+        // As the engine does, a script's exception is logged (type and message) and play goes on.
+        internal static void Thrown(Exception e) { e = e.GetBaseException(); Debug.Log(e.GetType().Name + ": " + e.Message); }
         internal static bool Send(GameObject g, string name, object arg, bool withArg)
         {
             bool any = false;

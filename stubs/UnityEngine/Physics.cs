@@ -71,7 +71,14 @@ namespace UnityEngine
     public class CharacterController : Collider
     {
         internal override float localRadius => 0.5f;
-        public void SimpleMove(Vector3 speed) { transform.position += speed * Time.deltaTime; }
+        float fall;
+
+        // Moves by speed each second; with nothing under it that holds it up, it falls under gravity.
+        public void SimpleMove(Vector3 speed)
+        {
+            fall = Physics.HeldUp(this) ? 0 : fall + Physics.gravity.y * Time.deltaTime;
+            transform.position += (speed + new Vector3(0, fall, 0)) * Time.deltaTime;
+        }
     }
 
     // The sphere around the mesh's bounds (the object's MeshFilter mesh when none is set).
@@ -182,6 +189,11 @@ namespace UnityEngine
         static IEnumerable<Collider> Colliders(int mask) =>
             World.Active().Where(g => (mask & (1 << g.layer)) != 0)
                 .SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled);
+
+        // Whether a solid collider that c does not ignore touches it from below.
+        internal static bool HeldUp(Collider c) =>
+            Colliders(~0).Any(o => o.gameObject != c.gameObject && !o.isTrigger && !Ignored(c, o) && o.worldCenter.y < c.worldCenter.y
+                && (o.worldCenter - c.worldCenter).magnitude <= o.worldRadius + c.worldRadius);
 
         // Every hit of a sphere of radius r swept from origin along direction, nearest first;
         // a collider the sweep starts inside is not hit.
