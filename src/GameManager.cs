@@ -116,6 +116,11 @@ public class GameManager : MonoBehaviour {
             }
         }
     }
+    // However the mission ends, the pause panel closes with it.
+    void OnLevelWasLoaded(int level) {
+        showMainMenu = false;
+    }
+
     bool firstTimer = true;
     void OnGUI() {
         if (!isInBuildMode) {
@@ -144,7 +149,6 @@ public class GameManager : MonoBehaviour {
                     showMainMenu = false;
                 }else if (GUILayout.Button("Retreat!")) {
                     PlayerManager.instance.pm_saveData();
-                    showMainMenu = false;
                     Application.LoadLevel(0);
                 }
                 GUILayout.EndVertical();

@@ -50,8 +50,13 @@ public class LoneTests
         Host.Frame();
         Assert.Equal(Enumerable.Range(0, 10).Select(i => i.ToString()), Host.Log.Take(10));
         Assert.Equal(18, Host.Log.Count);
+        string before = string.Join(" ", Enumerable.Range(0, 10));
         foreach (string line in Host.Log.Skip(10))
+        {
             Assert.Equal(Enumerable.Range(0, 10), line.Split(' ').Select(int.Parse).OrderBy(i => i));
+            Assert.NotEqual(before, line);
+            before = line;
+        }
     }
 
     [Fact]
@@ -114,7 +119,7 @@ public class LoneTests
     }
 
     [Fact]
-    public void BouyancyTestKeepsTheBodyNearTheWaterLevel()
+    public void BouyancyTestPushesTheBodyUpUnderTheWaterAndDownAboveTheHighLevel()
     {
         Host.Reset();
         var boat = new GameObject("boat");
@@ -128,6 +133,11 @@ public class LoneTests
             Run("wait 1");
             Assert.InRange(boat.transform.position.y, -3f, 3f);
         }
+        boat.rigidbody.useGravity = false;
+        boat.rigidbody.velocity = Vector3.zero;
+        boat.transform.position = new Vector3(0, 5, 0);
+        Run("wait 1");
+        Assert.True(boat.transform.position.y < 1);
     }
 
     [Fact]

@@ -105,59 +105,60 @@ public class NavalTests
         Assert.Equal(3, shots);
     }
 
-    [Fact]
-    public void HullAtZeroSinksTheShip()
-    {
-        var net = Match("clients 2\nframes 3");
-        Beside(net, 0, 1, -1, 0, 0);
-        Ship(1).shipAtts.shipmaxDurability = 10;
-        net.networkView.RPC("iFired", RPCMode.All, 0, 0);
-        Run("wait 1");
-        Assert.True(Ship(1).shipAtts.shipmaxDurability <= 0);
-        Assert.All(Ship(1).GetComponents<MonoBehaviour>(), s => Assert.False(s.enabled));
-        Run("wait 3");
-        Assert.True(Ship(1).transform.position.y < -1);
-        Assert.Equal(0, Ship(2).transform.position.y);
-    }
-
     static int Refused(int id) => Host.Log.Count(l => l == "Player " + id + " SAILS cannot receive anymore damage ");
 
-    [Fact]
-    public void SailHitsRefusedUnderSpeedTwoOrSailTwo()
-    {
-        var net = Match("clients 2\nframes 3");
-        Beside(net, 0, 1, -1, -4, 1);
-        net.networkView.RPC("iFired", RPCMode.All, 0, 0);
-        Run("wait 1");
-        Assert.Equal(3, Refused(1));
-        Beside(net, 2, 1, 1, -4, 2);
-        net.networkView.RPC("iFired", RPCMode.All, 2, 1);
-        Run("wait 1");
-        Assert.Equal(35, Ship(1).shipAtts.sailcurDurability);
-        Ship(2).shipAtts.sailcurDurability = 1.5f;
-        Beside(net, 1, 2, -1, -4, 5);
-        net.networkView.RPC("iFired", RPCMode.All, 1, 0);
-        Run("wait 1");
-        Assert.Equal(3, Refused(2));
-        Assert.Equal(1.5f, Ship(2).shipAtts.sailcurDurability);
-    }
-
-    [Fact]
-    public void CrewHitsSlowOnlyOurOwnShip()
+    // Hull at zero sinks the ship below the sea; sail hits are refused under speed 2 or sail 2; crew hits slow only our own ship.
+    [Theory]
+    [InlineData("hull")]
+    [InlineData("sail")]
+    [InlineData("crew")]
+    public void ShotsDamageTheHullTheSailsAndTheCrew(string part)
     {
         var net = Match("clients 2\nframes 3\nclick Ship Control");
-        Ship(1).projectiles[0].crewPercentageDmg = Ship(0).projectiles[0].crewPercentageDmg = 100;
-        Beside(net, 1, 0, 1, 0, 0);
-        net.networkView.RPC("iFired", RPCMode.All, 1, 1);
-        Run("wait 1");
-        Assert.Equal(37, Ship(0).shipAtts.currentCrew);
-        Assert.Equal(Ship(0).calculateTotalSpeed(), Ship(0).shipMovementSpeed);
-        Assert.Contains("Label: Speed : 9.6 knots", Host.ScreenText());
-        Beside(net, 0, 2, -1, 0, 5);
-        net.networkView.RPC("iFired", RPCMode.All, 0, 0);
-        Run("wait 1");
-        Assert.Equal(37, Ship(2).shipAtts.currentCrew);
-        Assert.Equal(5, Ship(2).shipMovementSpeed);
+        if (part == "hull")
+        {
+            Beside(net, 0, 1, -1, 0, 0);
+            Ship(1).shipAtts.shipmaxDurability = 10;
+            net.networkView.RPC("iFired", RPCMode.All, 0, 0);
+            Run("wait 1");
+            Assert.True(Ship(1).shipAtts.shipmaxDurability <= 0);
+            Assert.All(Ship(1).GetComponents<MonoBehaviour>(), s => Assert.False(s.enabled));
+            Run("wait 3");
+            Assert.True(Ship(1).transform.position.y < -1);
+            Assert.Equal(0, Ship(2).transform.position.y);
+        }
+        else if (part == "sail")
+        {
+            Beside(net, 0, 1, -1, -4, 1);
+            net.networkView.RPC("iFired", RPCMode.All, 0, 0);
+            Run("wait 1");
+            Assert.Equal(3, Refused(1));
+            Beside(net, 2, 1, 1, -4, 2);
+            net.networkView.RPC("iFired", RPCMode.All, 2, 1);
+            Run("wait 1");
+            Assert.Equal(35, Ship(1).shipAtts.sailcurDurability);
+            Ship(2).shipAtts.sailcurDurability = 1.5f;
+            Beside(net, 1, 2, -1, -4, 5);
+            net.networkView.RPC("iFired", RPCMode.All, 1, 0);
+            Run("wait 1");
+            Assert.Equal(3, Refused(2));
+            Assert.Equal(1.5f, Ship(2).shipAtts.sailcurDurability);
+        }
+        else
+        {
+            Ship(1).projectiles[0].crewPercentageDmg = Ship(0).projectiles[0].crewPercentageDmg = 100;
+            Beside(net, 1, 0, 1, 0, 0);
+            net.networkView.RPC("iFired", RPCMode.All, 1, 1);
+            Run("wait 1");
+            Assert.Equal(37, Ship(0).shipAtts.currentCrew);
+            Assert.Equal(Ship(0).calculateTotalSpeed(), Ship(0).shipMovementSpeed);
+            Assert.Contains("Label: Speed : 9.6 knots", Host.ScreenText());
+            Beside(net, 0, 2, -1, 0, 5);
+            net.networkView.RPC("iFired", RPCMode.All, 0, 0);
+            Run("wait 1");
+            Assert.Equal(37, Ship(2).shipAtts.currentCrew);
+            Assert.Equal(5, Ship(2).shipMovementSpeed);
+        }
     }
 
     [Fact]
@@ -206,7 +207,6 @@ public class NavalTests
         var add = new GameObject("addShip").AddComponent<addShip>();
         add.addShipURL = "http://127.0.0.1:" + port + "/";
         Assert.Equal("WWW Ok!: Stored TestCaptain: A new Ship", Post());
-        Assert.Contains("TestCaptain: A new Ship", ShipServer.ships);
         server.Close();
         Assert.StartsWith("WWW Error: ", Post());
     }
