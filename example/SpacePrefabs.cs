@@ -1,7 +1,8 @@
 // The space prefabs that MeteorManager and CometManager copy: the lane node, an asteroid (MeteorParent on
 // the root, MeteorChild on its trigger child), the comet and the huge asteroid (Comet on the root, whose
 // trigger crashes it into the ship and shows it to CometDetector; the weapons hit the larger child), and a
-// blank explosion. Their colliders are on the Meteor layer, the children's tagged Meteor.
+// blank explosion. Their colliders are on the Meteor layer, the children's tagged Meteor, but for the comets'
+// roots: those are on the Comet layer, which the casts that pick a target leave out.
 using UnityEngine;
 
 public static partial class Scenes
@@ -22,6 +23,7 @@ public static partial class Scenes
     static Comet CometPrefab(string name, float scale, GameObject explosion)
     {
         GameObject root = SpaceRock(name, scale);
+        root.layer = Layer("Comet");
         SphereCollider col = root.AddComponent<SphereCollider>();
         col.radius = 0.4f;
         col.isTrigger = true;

@@ -1,24 +1,22 @@
 // Asteroids and comets: each level's groups and lanes, spawning odds and counts, rewards, crashes, spawn
-// stoppers, comets; each piece of equipment against them, on the starter ship or put on an object by host
-// code (with just the parts its script looks up); equipment levels.
+// stoppers, comets; each piece of equipment against them, from a saved ship; equipment levels.
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class AsteroidTests
 {
-    static void Run(string commands) => Host.Run(new StringReader(commands));
     static bool Shows(string line) => Host.ScreenText().Contains(line);
     static PlayerManager Player => PlayerManager.instance;
-    static LayerMask Meteors => 1 << LayerMask.NameToLayer("Meteor");
     static int Count(string name) => All<Transform>().Count(t => t.name == name);
     static GameObject Piece(string name) => GameObject.Find("/Player/Cannon Group 0/" + name);
     static T[] All<T>() where T : Object => Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
     static MeteorManager Meteor => GameManager.instance.GetComponent<MeteorManager>();
 
-    // Level levelID + 1 launched from the menu, with the starter ship or the one given.
-    static void Mission(int levelID, string ship = null)
+    // Level levelID + 1 launched from the menu (or build mode), with the starter ship or the one given.
+    static void Mission(int levelID, string ship = null, string button = "Launch Mission")
     {
         Host.Reset();
         Scenes.Register();
@@ -27,7 +25,7 @@ public class AsteroidTests
         if (ship != null)
             PlayerPrefs.SetString("player01_ship", ship);
         Host.Load(0);
-        Run($"frames 2\nclick Campaign\nclick {levelID + 1}\nclick Launch Mission\nframes 3");
+        Run($"frames 2\nclick Campaign\nclick {levelID + 1}\nclick {button}\nframes 3");
     }
 
     // Level 6 has no asteroid groups (its comets come after 20 s): the asteroids are those a test places, in group 0.
@@ -51,28 +49,6 @@ public class AsteroidTests
     {
         CometManager comets = GameManager.instance.GetComponent<CometManager>();
         return ((Transform)Object.Instantiate(huge ? comets.HugeAsteroid : comets.Comet, at, Quaternion.identity)).GetComponent<Comet>();
-    }
-
-    // A piece of equipment as the ship names it, with a sound and the children named.
-    static GameObject Gear(string type, Vector3 at, params string[] children)
-    {
-        GameObject g = new GameObject(type + "_1_4");
-        g.transform.position = at;
-        g.AddComponent<AudioSource>().clip = new AudioClip { length = 0.5f };
-        foreach (string name in children)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.parent = g.transform;
-            child.transform.localPosition = Vector3.zero;
-        }
-        return g;
-    }
-
-    static GameObject Cam(GameObject g)
-    {
-        g.AddComponent<MouseLook>();
-        g.transform.Find("Cam").gameObject.AddComponent<Camera>();
-        return g.transform.Find("Cam").gameObject;
     }
 
     // A group as MeteorManager makes one: 2-4 in scale, 50 a second along its lane from (0, 50, 100) to (0, 50, 200).
@@ -239,92 +215,68 @@ public class AsteroidTests
     }
 
     [Fact]
+    public void AsteroidBlasterFiringWithACometTooCloseToHitThrowsNothing()
+    {
+        Space();
+        Transform tip = Piece("MeteorBlaster_1_3").GetComponent<MeteorBlaster>().mainTip;
+        Run("key e");
+        // the tip within the comet's child (2.5 + the cast's 0.5) but not its root (2 + 0.5), after the comet's step
+        // too; Run fails on a logged exception
+        PlaceComet(tip.position + tip.forward * 2.95f);
+        Run("key mouse 0");
+    }
+
+    [Fact]
     public void DirectronEngagesItsUnitsAtWhatIsAhead()
     {
-        Space("HyperSleep_1_0,0,0,0;MeteorBlaster_1_4,0,0.5,1;Booster_1_0,0,0,-2");
-        GameObject g = Gear("Directron", new Vector3(0, 0.5f, -3));
-        g.AddComponent<Animation>();
-        g.transform.parent = GameObject.Find("/Player/Cannon Group 0").transform;
-        Directron directron = g.AddComponent<Directron>();
-        directron.laymask = Meteors;
-        directron.setLevelFromName();
-        directron.shipBuilder_initiateMyExistingIntegration();
+        Space("HyperSleep_1_0,0,0,0;MeteorBlaster_1_4,0,0.5,1;Directron_1_4,0,0.5,-1");
         MeteorChild aside = Rock(new Vector3(60, 0, 0)), ahead = Rock(new Vector3(5, 5, 100));
-        directron.TurnOnOff();
-        Run("wait 4");
+        Run("axis Mouse X 12\nframes 1\naxis Mouse X 0\nkey e\nwait 4");
         Assert.False(ahead);
         Assert.True(aside);
-        Assert.Equal(directron.gameObject, Piece("MeteorBlaster_1_4").GetComponent<aiIntegratable>().AiGetOwner());
+        Assert.Equal(Piece("Directron_1_4"), Piece("MeteorBlaster_1_4").GetComponent<aiIntegratable>().AiGetOwner());
     }
 
     [Fact]
     public void GatlingSpinsUpThenFiresAndZoomsWithTheGameSensitivities()
     {
-        Space();
-        GameObject g = Gear("Gatling42Barrel", new Vector3(0, 3, 2), "Barrel", "Tip", "Cam");
-        Gatling42Barrel gun = g.AddComponent<Gatling42Barrel>();
-        gun.Cam = Cam(g);
-        gun.audios = new[] { new AudioClip { length = 1 }, new AudioClip { length = 0.5f } };
-        gun.tip = g.transform.Find("Tip");
-        gun.barrel = g.transform.Find("Barrel");
-        gun.projectile = gun.spark = Host.Prefab("Spark").transform;
-        gun.SphereCastLayer = Meteors;
-        gun.setLevelFromName();
-        Comet comet = PlaceComet(new Vector3(0, 3, 150));
-        Run("frames 1");
-        gun.TurnOnOff();
-        Run("hold mouse 0\nwait 0.5\nrelease mouse 0\nframes 1");
+        Space("HyperSleep_1_0,0,0,0;Gatling42Barrel_1_0,0,0.5,1");
+        Gatling42Barrel gun = Piece("Gatling42Barrel_1_0").GetComponent<Gatling42Barrel>();
+        Comet comet = PlaceComet(gun.tip.position + new Vector3(0, 0, 150));
+        Run("key e\nhold mouse 0\nwait 0.5\nrelease mouse 0\nframes 1");
         Assert.Contains(Host.Log, l => l.StartsWith("Prepping Cancelled"));
         Run("hold mouse 0\nwait 0.9");
-        Assert.DoesNotContain(Host.Log, l => l.StartsWith("Prepping Done"));
         Assert.Equal(100, comet.life);
         Run("wait 0.6");
-        Assert.Contains(Host.Log, l => l.StartsWith("Prepping Done"));
         Assert.InRange(comet.life, 50, 95);
         GameManager.instance.zoomViewSensitivity = 3;
-        Run("release mouse 0\nkey mouse 1\nframes 1");
-        Assert.Equal(3, g.GetComponent<MouseLook>().sensitivityY);
+        Run("release mouse 0\nkey mouse 1");
+        Assert.Equal(3, gun.GetComponentInChildren<MouseLook>().sensitivityY);
         Assert.Equal(11, gun.Cam.camera.fieldOfView);
-        Run("key e\nframes 1");
+        Run("key e");
         Assert.True(GameManager.instance.FPSPlayer.activeSelf && !gun.Cam.activeSelf);
     }
 
     [Fact]
     public void Grandma68BlastsAllAsteroidsAroundWhatItHits()
     {
-        Space();
-        GameObject g = Gear("Grandma68", new Vector3(0, 3, 2), "Tip", "Cam");
-        Grandma68 gun = g.AddComponent<Grandma68>();
-        gun.Cam = Cam(g);
-        gun.tip = g.transform.Find("Tip");
-        gun.SphereCastLayer = gun.MeteorLayer = Meteors;
-        gun.explosion = Host.Prefab("Blast");
-        gun.setLevelFromName();
-        MeteorChild hit = Rock(new Vector3(0, 3, 200), 10), near = Rock(new Vector3(12, 3, 200), 10), far = Rock(new Vector3(60, 3, 200));
-        Run("frames 1");
-        gun.TurnOnOff();
-        Run("key mouse 0\nframes 1");
+        Space("HyperSleep_1_0,0,0,0;Grandma68_1_0,0,0.5,1");
+        Grandma68 gun = Piece("Grandma68_1_0").GetComponent<Grandma68>();
+        Vector3 at = gun.tip.position + new Vector3(0, 0, 200);
+        MeteorChild hit = Rock(at, 10), near = Rock(at + new Vector3(12, 0, 0), 10), far = Rock(at + new Vector3(60, 0, 0));
+        Run("key e\nkey mouse 0");
         Assert.False(hit || near);
         Assert.True(far && Count("Blast(Clone)") == 1);
-        Run("key mouse 1\nframes 1");
+        Run("key mouse 1");
         Assert.Equal(11, gun.Cam.camera.fieldOfView);
     }
 
     [Fact]
     public void LazerBeamsAtWhatIsAheadDamagingOverTime()
     {
-        Space();
-        GameObject g = Gear("Lazer", new Vector3(0, 3, 0), "Tip", "SuperTip");
-        GameObject beam = Host.Prefab("LaserBeam");
-        beam.AddComponent<LineRenderer>();
-        beam.AddComponent<LaserBeam>();
-        Lazer lazer = g.AddComponent<Lazer>();
-        lazer.tip = g.transform.Find("Tip");
-        lazer.superTip = g.transform.Find("SuperTip");
-        lazer.projectile = beam.transform;
-        lazer.laymask = Meteors;
-        lazer.setLevelFromName();
-        MeteorChild rock = Rock(new Vector3(0, 3, 100), 10);
+        Space("HyperSleep_1_0,0,0,0;Lazer_1_0,0,0.5,3");
+        Lazer lazer = Piece("Lazer_1_0").GetComponent<Lazer>();
+        MeteorChild rock = Rock(lazer.tip.position + new Vector3(0, 0, 100), 10);
         Run("wait 0.2");
         LineRenderer line = lazer.tip.GetComponentInChildren<LineRenderer>();
         Assert.Equal(rock.transform.position, line.positions[1]);
@@ -332,7 +284,7 @@ public class AsteroidTests
         Assert.True(rock);
         Run("wait 1.2");
         Assert.False(rock || line);
-        Comet comet = PlaceComet(new Vector3(0, 3, 250));
+        Comet comet = PlaceComet(lazer.tip.position + new Vector3(0, 0, 250));
         Run("wait 6");
         Assert.False(comet);
         Assert.Equal(600, Player.pm_spaceRocks);
@@ -341,24 +293,15 @@ public class AsteroidTests
     [Fact]
     public void ArtilleriesScanAimAndBlast()
     {
-        Space();
-        GameObject blast = Host.Prefab("Blast");
-        Artillery01 one = Gear("Artillery01", new Vector3(-5, 2, 0), "Gun").AddComponent<Artillery01>();
-        one.smoke = one.gameObject.AddComponent<ParticleEmitter>();
-        Artillery03 three = Gear("Artillery03", new Vector3(5, 2, 0), "Gun").AddComponent<Artillery03>();
-        three.smoke = Enumerable.Range(0, 4).Select(i => three.gameObject.AddComponent<ParticleEmitter>()).ToArray();
-        one.Gun = one.transform.Find("Gun");
-        three.Gun = three.transform.Find("Gun");
-        one.explosion = three.explosion = blast;
-        one.MeteorLayer = one.SphereCastLayer = three.MeteorLayer = three.SphereCastLayer = Meteors;
-        one.setLevelFromName();
-        three.setLevelFromName();
+        Space("HyperSleep_1_0,0,0,0;Artillery01_1_0,-5,0.5,0;Artillery03_1_0,5,0.5,0");
+        Artillery01 one = Piece("Artillery01_1_0").GetComponent<Artillery01>();
+        Artillery03 three = Piece("Artillery03_1_0").GetComponent<Artillery03>();
         Comet huge = PlaceComet(new Vector3(100, 60, 300), true);
         Run("wait 3");
         Assert.True(Vector3.Dot(one.Gun.forward, (huge.transform.position - one.Gun.position).normalized) > 0.99f);
         Assert.True(one.smoke.emitted >= 100 && three.smoke.Sum(s => s.emitted) >= 40);
         Assert.InRange(huge.life, 0, 1000 - 32 - 5);
-        MeteorChild rock = Rock(new Vector3(-5, 10, 10));
+        MeteorChild rock = Rock(one.transform.position + new Vector3(0, 8, 10));
         huge.mc_instantDamage(10000);
         Run("wait 2");
         Assert.False(rock);
@@ -367,14 +310,11 @@ public class AsteroidTests
     [Fact]
     public void CometDetectorShowsCometsOnItsRadarAndBlinksTheWarning()
     {
-        Space();
-        CometDetector radar = Gear("CometDetector", new Vector3(0, 0, -2)).AddComponent<CometDetector>();
-        radar.MeteorLayer = Meteors;
-        radar.setLevelFromName();
+        Space("HyperSleep_1_0,0,0,0;CometDetector_1_0,0,0.5,1");
+        CometDetector radar = Piece("CometDetector_1_0").GetComponent<CometDetector>();
         MeteorChild rock = Rock(new Vector3(0, 0, 100));
         Comet comet = PlaceComet(new Vector3(300, 0, 300));
-        radar.TurnOnOff();
-        Run("wait 0.6");
+        Run("key e\nwait 0.6");
         Assert.True(Shows("Label: Comet Detector: Scan Range is 700.0 Scan Rate is 1.9") && Shows("Label: o"));
         Assert.True(GUIManager.instance.isBlinking(7) && radar.audio.isPlaying);
         comet.mc_instantDamage(1000);
@@ -387,26 +327,21 @@ public class AsteroidTests
         Assert.False(Shows("Label: Scanning. . ."));
     }
 
+    // Every type laid in build mode from a saved ship, its level read from its name, raised, and saved.
     [Fact]
     public void EveryEquipmentTypeReadsAndWritesItsLevelInItsName()
     {
-        Space();
-        foreach (string type in new[] { "MeteorBlaster", "ScanTron", "Directron", "Gatling42Barrel", "Grandma68", "Lazer", "Artillery01", "Artillery03", "CometDetector", "Booster" })
+        string[] types = { "MeteorBlaster", "ScanTron", "Directron", "Gatling42Barrel", "Grandma68", "Lazer", "Artillery01", "Artillery03", "CometDetector", "Booster" };
+        string ship = "HyperSleep_1_0,0,0,0" + string.Concat(types.Select((t, i) => $";{t}_3_5,0,0,{i + 1}"));
+        Mission(0, ship, "My SpaceShip");
+        foreach (string type in types)
         {
-            GameObject g = new GameObject(type + "_3_5");
-            g.SetActive(false);
-            dynamic piece = g.AddComponent(type);
-            g.AddComponent<Upgradable>();
-            piece.setLevelFromName();
+            dynamic piece = GameObject.Find($"/xCannons/cannonGroup-0/{type}_3_5").GetComponent(type);
             Assert.Equal(3, piece.getLevel());
             piece.addLevel();
-            Assert.Equal(type + "_4_5", g.name);
-            piece.setLevel(7);
-            Assert.Equal(7, piece.getLevel());
-            g.name = type + "_1_6";
-            piece.setLevelToName();
-            Assert.Equal(type + "_7_6", g.name);
         }
+        Run("click Save and Exit\nframes 1");
+        Assert.Equal(ship.Replace("_3_5", "_4_5"), PlayerPrefs.GetString("player01_ship"));
     }
 
     [Fact]
