@@ -1,6 +1,5 @@
 // Asteroids and comets: each level's groups and lanes, spawning odds and counts, rewards, crashes, spawn
 // stoppers, comets; each piece of equipment against them, from a saved ship; equipment levels.
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;

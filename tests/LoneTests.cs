@@ -1,5 +1,4 @@
 // The lone test components, each put on an object by host code and run for frames, as the engine would.
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;

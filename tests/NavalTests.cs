@@ -1,5 +1,4 @@
 // The naval match (scene 3 with two clients: we are player 0) and addShip with the ship server stand-in.
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;

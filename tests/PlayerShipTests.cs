@@ -1,6 +1,5 @@
 // The space game from the example host's menu: menu, mission start and finish, player data and HUD, pause menu,
 // first-person use, orbit camera, the starter equipment, build mode.
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
