@@ -124,7 +124,7 @@ public class Artillery01 : MonoBehaviour
         }
         else
             objectName = gameObject.name;
-        gameObject.name = objectName + "_" + level + "_" + curName[2];
+        gameObject.name = objectName + "_" + level + "_" + (curName.Length > 2 ? curName[2] : "0");
         gameObject.SendMessage("Upgradable_updateLevel", level, SendMessageOptions.DontRequireReceiver);
     }
 
@@ -136,7 +136,7 @@ public class Artillery01 : MonoBehaviour
             objectName = curName[0];
         else
             objectName = gameObject.name;
-        gameObject.name = objectName + "_" + level + "_" + curName[2];
+        gameObject.name = objectName + "_" + level + "_" + (curName.Length > 2 ? curName[2] : "0");
     }
 
 

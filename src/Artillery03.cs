@@ -130,7 +130,7 @@ public class Artillery03 : MonoBehaviour
         }
         else
             objectName = gameObject.name;
-        gameObject.name = objectName + "_" + level + "_" + curName[2];
+        gameObject.name = objectName + "_" + level + "_" + (curName.Length > 2 ? curName[2] : "0");
         gameObject.SendMessage("Upgradable_updateLevel", level, SendMessageOptions.DontRequireReceiver);
     }
 
@@ -142,7 +142,7 @@ public class Artillery03 : MonoBehaviour
             objectName = curName[0];
         else
             objectName = gameObject.name;
-        gameObject.name = objectName + "_" + level + "_" + curName[2];
+        gameObject.name = objectName + "_" + level + "_" + (curName.Length > 2 ? curName[2] : "0");
     }
 
 

@@ -104,7 +104,7 @@ public class CometDetector : MonoBehaviour {
 		} else {
 			tmpType = name;
 		}
-		name = tmpType + "_" + level + "_" + splitArray[2];
+		name = tmpType + "_" + level + "_" + (splitArray.Length > 2 ? splitArray[2] : "0");
 		gameObject.SendMessage("Upgradable_updateLevel", level, SendMessageOptions.DontRequireReceiver);
 	}
 	
@@ -116,7 +116,7 @@ public class CometDetector : MonoBehaviour {
 		} else {
 			tmpType = name;
 		}
-		name = tmpType + "_" + level + "_" + splitArray[2];
+		name = tmpType + "_" + level + "_" + (splitArray.Length > 2 ? splitArray[2] : "0");
 	}
 
 	public void setLevel(int curLevel) {

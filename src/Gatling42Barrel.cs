@@ -272,7 +272,7 @@ public class Gatling42Barrel : MonoBehaviour
         }
         else
             objectName = gameObject.name;
-        gameObject.name = objectName + "_" + level + "_" + curName[2];
+        gameObject.name = objectName + "_" + level + "_" + (curName.Length > 2 ? curName[2] : "0");
         gameObject.SendMessage("Upgradable_updateLevel", level, SendMessageOptions.DontRequireReceiver);
     }
 
@@ -284,7 +284,7 @@ public class Gatling42Barrel : MonoBehaviour
             objectName = curName[0];
         else
             objectName = gameObject.name;
-        gameObject.name = objectName + "_" + level + "_" + curName[2];
+        gameObject.name = objectName + "_" + level + "_" + (curName.Length > 2 ? curName[2] : "0");
     }
 
 

@@ -197,7 +197,7 @@ public class Grandma68 : MonoBehaviour
             name = gameObject.name;
         }
 
-        gameObject.name = name + "_" + level + "_" + splitWords[2];
+        gameObject.name = name + "_" + level + "_" + (splitWords.Length > 2 ? splitWords[2] : "0");
         gameObject.SendMessage("Upgradable_updateLevel", level, SendMessageOptions.DontRequireReceiver);
     }
 
@@ -216,7 +216,7 @@ public class Grandma68 : MonoBehaviour
             name = gameObject.name;
         }
 
-        gameObject.name = name + "_" + level + "_" + splitWords[2];
+        gameObject.name = name + "_" + level + "_" + (splitWords.Length > 2 ? splitWords[2] : "0");
     }
 
     public void setLevel(int curLevel)

@@ -204,6 +204,7 @@ public class Menu : MonoBehaviour
             warning.SetActiveRecursively(false);
             developed.SetActiveRecursively(true);
             showLevelDescription(99);
+            levelSelection = 99;
             isInMenu = true;
         }
 

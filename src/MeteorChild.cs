@@ -28,7 +28,7 @@ public class MeteorChild : MonoBehaviour {
 
     private void explode()
     {
-        if (aboutToExplode != true)
+        if (aboutToExplode != true && aboutToCrash != true)
         {
             aboutToExplode = true;
             Instantiate(explosion,transform.position,Quaternion.identity);
@@ -53,7 +53,7 @@ public class MeteorChild : MonoBehaviour {
 
     private void crash()
     {
-        if (aboutToCrash != true)
+        if (aboutToCrash != true && aboutToExplode != true)
         {
             aboutToCrash = true;
             Instantiate(explosion,transform.position,Quaternion.identity);

@@ -28,7 +28,7 @@ public class ScanTron : MonoBehaviour {
 			List<int> tmpListInt = new List<int>(0);
 			foreach (Transform child in cannonGroup.transform) {
 				string[] splitArray = child.gameObject.name.Split(new char[] { '_' });
-				if (((splitArray.Length > 2) && (splitArray[0] == "ScanTron")) || splitArray[0] == "Directron") {
+				if ((splitArray.Length > 2) && (splitArray[0] == "ScanTron" || splitArray[0] == "Directron")) {
 					tmpListInt.Add(int.Parse(splitArray[2]));
 				}
 			}
@@ -53,7 +53,7 @@ public class ScanTron : MonoBehaviour {
 		GameObject cannonGroup = GameObject.Find("/xCannons/cannonGroup-0");
 		foreach (Transform child in cannonGroup.transform) {
 			string[] splitArray = child.gameObject.name.Split(new char[] { '_' });
-			if (int.Parse(splitArray[2]) == integrationID) {
+			if (splitArray.Length > 2 && int.Parse(splitArray[2]) == integrationID) {
 				aiIntegratable tmpAI = child.gameObject.GetComponent<aiIntegratable>();
 				if (tmpAI) {
 					Integrate(tmpAI, true);
@@ -68,7 +68,7 @@ public class ScanTron : MonoBehaviour {
 		GameObject cannonGroup = GameObject.Find("/Player/Cannon Group 0");
 		foreach (Transform child in cannonGroup.transform) {
 			string[] splitArray = child.gameObject.name.Split(new char[] { '_' });
-			if (int.Parse(splitArray[2]) == integrationID) {
+			if (splitArray.Length > 2 && int.Parse(splitArray[2]) == integrationID) {
 				aiIntegratable tmpAI = child.gameObject.GetComponent<aiIntegratable>();
 				if (tmpAI) {
 					Integrate(tmpAI, false);
@@ -231,7 +231,7 @@ public class ScanTron : MonoBehaviour {
 		} else {
 			tmpType = name;
 		}
-		name = tmpType + "_" + level + "_" + splitArray[2];
+		name = tmpType + "_" + level + "_" + (splitArray.Length > 2 ? splitArray[2] : "0");
 		gameObject.SendMessage("Upgradable_updateLevel", level, SendMessageOptions.DontRequireReceiver);
 	}
 	
@@ -243,7 +243,7 @@ public class ScanTron : MonoBehaviour {
 		} else {
 			tmpType = name;
 		}
-		name = tmpType + "_" + level + "_" + splitArray[2];
+		name = tmpType + "_" + level + "_" + (splitArray.Length > 2 ? splitArray[2] : "0");
 	}
 	
 	public void setLevel(int curLevel) {

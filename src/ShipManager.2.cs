@@ -56,14 +56,14 @@ public class ShipManager : MonoBehaviour
             }
         }
 
-        PlayerManager.instance.pm_shipSpeed = this.shipMovementSpeed;
-        GUIManager.instance.updateGUIText(9, "Speed: " + PlayerManager.instance.pm_shipSpeed.ToString("F1"));
-
         if (loads > 0)
         {
             this.excessLoad = loads;
             this.shipMovementSpeed = 1;
         }
+
+        PlayerManager.instance.pm_shipSpeed = this.shipMovementSpeed;
+        GUIManager.instance.updateGUIText(9, "Speed: " + PlayerManager.instance.pm_shipSpeed.ToString("F1"));
     }
 
     //This activates the movement of the ship

@@ -139,7 +139,7 @@ public class Upgradable : MonoBehaviour {
 	{
 		if(level <= 9)
 		{
-			if(PlayerManager.instance.pm_upgradePoints >= 1)
+			if(PlayerManager.instance.pm_upgradePoints >= this.upCost)
 			{
 				gameObject.SendMessage(this.functionLevelAddName, SendMessageOptions.DontRequireReceiver);
 				PlayerManager.instance.pm_deductUpgradePoints(this.upCost);

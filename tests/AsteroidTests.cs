@@ -326,21 +326,28 @@ public class AsteroidTests
         Assert.False(Shows("Label: Scanning. . ."));
     }
 
-    // Every type laid in build mode from a saved ship, its level read from its name, raised, and saved.
-    [Fact]
-    public void EveryEquipmentTypeReadsAndWritesItsLevelInItsName()
+    // Every type laid in build mode from a saved ship, its level read from its name (with or without an
+    // integration ID), raised, and saved.
+    [Theory]
+    [InlineData("_5")]
+    [InlineData("")]
+    public void EveryEquipmentTypeReadsAndWritesItsLevelInItsName(string id)
     {
         string[] types = { "MeteorBlaster", "ScanTron", "Directron", "Gatling42Barrel", "Grandma68", "Lazer", "Artillery01", "Artillery03", "CometDetector", "Booster" };
-        string ship = "HyperSleep_1_0,0,0,0" + string.Concat(types.Select((t, i) => $";{t}_3_5,0,0,{i + 1}"));
+        string ship = "HyperSleep_1_0,0,0,0" + string.Concat(types.Select((t, i) => $";{t}_3{id},0,0,{i + 1}"));
         Mission(0, ship, "My SpaceShip");
+        Transform group = GameObject.Find("/xCannons/cannonGroup-0").transform;
         foreach (string type in types)
         {
-            dynamic piece = GameObject.Find($"/xCannons/cannonGroup-0/{type}_3_5").GetComponent(type);
+            dynamic piece = group.Cast<Transform>().Single(t => t.name.StartsWith(type + "_3_")).GetComponent(type);
             Assert.Equal(3, piece.getLevel());
             piece.addLevel();
         }
         Run("click Save and Exit\nframes 1");
-        Assert.Equal(ship.Replace("_3_5", "_4_5"), PlayerPrefs.GetString("player01_ship"));
+        string saved = PlayerPrefs.GetString("player01_ship");
+        Assert.All(types, t => Assert.Matches($"{t}_4_[0-9]+,", saved));
+        if (id != "")
+            Assert.Equal(ship.Replace("_3_5", "_4_5"), saved);
     }
 
     [Fact]

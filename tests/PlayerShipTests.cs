@@ -266,6 +266,11 @@ public class PlayerShipTests
         Run("key r\nframes 1");
         Assert.True(Shows("Label: MeteorBlaster      Level: 1/10     UpgradePoints: 1"));
         Assert.True(Shows("Label: 425") && Shows("Label: 500"));
+        Upgradable up = GameObject.Find("/xCannons/cannonGroup-0/MeteorBlaster_1_3").GetComponent<Upgradable>();
+        up.upCost = 2;
+        Run("click Increase Level\nframes 1");
+        Assert.True(Shows("Label: MeteorBlaster      Level: 1/10     UpgradePoints: 1"));
+        up.upCost = 1;
         Run("click Increase Level\nclick Increase Level\nframes 1");
         Assert.True(Shows("Label: MeteorBlaster      Level: 2/10     UpgradePoints: 0"));
         Run("click Close\nframes 1");
