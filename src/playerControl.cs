@@ -36,7 +36,7 @@ public class playerControl : MonoBehaviour {
 	void OnGUI()
 	{
 		openControl = GUI.Toggle(new Rect(0,0,100,30),openControl,"Ship Control");
-		if(openControl)
+		if(openControl && myShip)
 			ShowGUI();
 	}
 	

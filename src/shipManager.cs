@@ -322,13 +322,16 @@ public class shipManager : MonoBehaviour {
 				Physics.IgnoreCollision(colliderz,theSea);
 			}
 			
-			// Only MonoBehaviours on this GameObject are disabled, this one included; children
-			// keep theirs.
+			// Only MonoBehaviours on this GameObject are disabled and their invokes cancelled, this
+			// one included; children keep theirs. The circling goes on with no speed, so the ship
+			// only falls.
 			MonoBehaviour[] sctipts= this.GetComponents<MonoBehaviour>();
 			
 			foreach (MonoBehaviour script in sctipts){
 			     script.enabled = false;
+			     script.CancelInvoke();
 			}
+			shipMovementSpeed = 0;
 	}
 	
 	

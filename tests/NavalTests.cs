@@ -106,7 +106,7 @@ public class NavalTests
 
     static int Refused(int id) => Host.Log.Count(l => l == "Player " + id + " SAILS cannot receive anymore damage ");
 
-    // Hull at zero sinks the ship below the sea; sail hits are refused under speed 2 or sail 2; crew hits slow only our own ship.
+    // Hull at zero sinks the ship below the sea where it lies; sail hits are refused under speed 2 or sail 2; crew hits slow only our own ship.
     [Theory]
     [InlineData("hull")]
     [InlineData("sail")]
@@ -116,14 +116,16 @@ public class NavalTests
         var net = Match("clients 2\nframes 3\nclick Ship Control");
         if (part == "hull")
         {
-            Beside(net, 0, 1, -1, 0, 0);
+            Beside(net, 0, 1, -1, 0, 1);
             Ship(1).shipAtts.shipmaxDurability = 10;
             net.networkView.RPC("iFired", RPCMode.All, 0, 0);
             Run("wait 1");
             Assert.True(Ship(1).shipAtts.shipmaxDurability <= 0);
             Assert.All(Ship(1).GetComponents<MonoBehaviour>(), s => Assert.False(s.enabled));
+            Vector3 sunk = Ship(1).transform.position;
             Run("wait 3");
             Assert.True(Ship(1).transform.position.y < -1);
+            Assert.Equal(new Vector2(sunk.x, sunk.z), new Vector2(Ship(1).transform.position.x, Ship(1).transform.position.z));
             Assert.Equal(0, Ship(2).transform.position.y);
         }
         else if (part == "sail")
@@ -161,7 +163,7 @@ public class NavalTests
     }
 
     [Fact]
-    public void EnemyFiresAfterThirtySecondsThenEveryEightAndShowsItsStatus()
+    public void EnemyFiresAfterThirtySecondsThenEveryEightUntilSunkAndShowsItsStatus()
     {
         Match("frames 1\nclick Enemy Status");
         Assert.Equal(new[] { "Box:  Enemy Ship Stats", "Label: Crew: 40/40", "Label: Ship: 100", "Label: Sail: 50/50" }, Host.ScreenText().SkipWhile(l => !l.StartsWith("Box")));
@@ -173,6 +175,8 @@ public class NavalTests
             Assert.Equal(Tip(enemy, "CannonsRight"), Shots().Single().transform.position);
             Run("wait 2");
         }
+        enemy.applyHullDamage(100);
+        while (Time.time < 58) { Host.Frame(); Assert.Empty(Shots()); }
     }
 
     [Fact]
