@@ -3,6 +3,7 @@ using UnityEngine;
 public class shuffleTest : MonoBehaviour {
 
 	private int[] orig = new int[10];
+	private System.Random rnd = new System.Random();
 	
 
 	void Start () {
@@ -40,7 +41,6 @@ Debug.Log(orig[0]+" "+orig[1]+" "+orig[2]+" "+orig[3]+" "+orig[4]+" "+orig[5]+" 
 	{
 		
 		int n = original.Length;
-		System.Random rnd = new System.Random();
 		for(int i = n - 1; i > 0; i--)
 			{ 
 		    int j = (int)Mathf.Floor(rnd.Next(i + 1));
