@@ -59,11 +59,10 @@ public class Lazer : MonoBehaviour {
                     }
                     else {
                         
-                        Transform newLaser = Instantiate (projectile, transform.position, Quaternion.identity) as Transform;
-                        laserbeam = newLaser;
+                        laserbeam = Instantiate (projectile, transform.position, Quaternion.identity) as Transform;
                         StartCoroutine(lookAt());
-                        newLaser.parent = tip.transform;
-                        newLaser.GetComponent<LaserBeam>().lb_engage(target, superTip, firePower, hit.point);
+                        laserbeam.parent = tip.transform;
+                        laserbeam.GetComponent<LaserBeam>().lb_engage(target, superTip, firePower, hit.point);
                     }
                 }
             }

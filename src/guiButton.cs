@@ -44,7 +44,7 @@ public class guiButton : MonoBehaviour {
 			firedProjectile.transform.parent = steeringWheel.transform;
 			firedProjectile.transform.localScale = projectilePlaneScale;
 			firedProjectile.transform.localPosition =
-			Vector3.Slerp(relCenter, relEnd, (float)z*0.0851f)
+			Vector3.Slerp(relCenter, relEnd, z*0.0851f)
 			+ new Vector3(0,0.1f,0);
 			projectileCurPos = firedProjectile.transform.localPosition;
 			projectileCurPos += center;
@@ -65,8 +65,7 @@ public class guiButton : MonoBehaviour {
 		{
 			
 			RaycastHit hit = new RaycastHit();
-			Ray ray = new Ray();
-			ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			if (Physics.Raycast(ray,out hit))
 			{
 					Debug.Log(hit.collider.name);

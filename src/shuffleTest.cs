@@ -43,7 +43,7 @@ Debug.Log(orig[0]+" "+orig[1]+" "+orig[2]+" "+orig[3]+" "+orig[4]+" "+orig[5]+" 
 		int n = original.Length;
 		for(int i = n - 1; i > 0; i--)
 			{ 
-		    int j = (int)Mathf.Floor(rnd.Next(i + 1));
+		    int j = rnd.Next(i + 1);
 		    int temp = original[i];
 		    original[i] = original[j];
 		    original[j] = temp;
