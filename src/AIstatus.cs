@@ -3,7 +3,7 @@ using UnityEngine;
 public class AIstatus : MonoBehaviour
 {
 
-    shipManager ShipManager;
+    shipManager enemyShip;
 	private bool openAIStatus = false;
     
 	void OnGUI(){
@@ -14,7 +14,7 @@ public class AIstatus : MonoBehaviour
 	}
     void Awake()
     {
-        ShipManager = GetComponent<shipManager>();
+        enemyShip = GetComponent<shipManager>();
     }
 
 
@@ -22,9 +22,9 @@ public class AIstatus : MonoBehaviour
     {
         GUI.BeginGroup(new Rect(411, 30, 100, 100));
         GUI.Box (new Rect(0, 0, 100, 100), " Enemy Ship Stats");
-        GUI.Label(new Rect(0, 20, 100, 20), "Crew: " + ShipManager.shipAtts.currentCrew + "/" + ShipManager.shipAtts.maxCrew);
-        GUI.Label(new Rect(0, 40, 100, 20), "Ship: " + ShipManager.shipAtts.shipmaxDurability);
-        GUI.Label(new Rect(0, 60, 100, 20), "Sail: " + ShipManager.shipAtts.sailcurDurability + "/" + ShipManager.shipAtts.sailmaxDurability);
+        GUI.Label(new Rect(0, 20, 100, 20), "Crew: " + enemyShip.shipAtts.currentCrew + "/" + enemyShip.shipAtts.maxCrew);
+        GUI.Label(new Rect(0, 40, 100, 20), "Ship: " + enemyShip.shipAtts.shipmaxDurability);
+        GUI.Label(new Rect(0, 60, 100, 20), "Sail: " + enemyShip.shipAtts.sailcurDurability + "/" + enemyShip.shipAtts.sailmaxDurability);
 		GUI.EndGroup();
     }
 }

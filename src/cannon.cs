@@ -10,16 +10,16 @@ public class cannon : MonoBehaviour {
 	public ParticleEmitter cannonBlast;
 	public float curFrame;
 	
-	public void unleashProjectile(cannonSettings axx){
-		GameObject projectile = (GameObject)Instantiate(axx.projInUse.projectilePrefab,cannonTip.transform.position,Quaternion.identity);
-		projectile.SendMessage("setUpDmg",axx.projInUse,SendMessageOptions.DontRequireReceiver);
+	public void unleashProjectile(cannonSettings settings){
+		GameObject projectile = (GameObject)Instantiate(settings.projInUse.projectilePrefab,cannonTip.transform.position,Quaternion.identity);
+		projectile.SendMessage("setUpDmg",settings.projInUse,SendMessageOptions.DontRequireReceiver);
 		// Velocity follows the tip's local up axis at 200 units per second, so the tip's up must
 		// point out of the barrel.
 		projectile.rigidbody.velocity = cannonTip.up * 200;
 		
 		// With a nonzero fireInterval each shot records its frame so LateUpdate plays one sound
 		// per shot; with zero interval shipManager plays one sound for the whole broadside.
-		if(axx.fireInterval!=0){
+		if(settings.fireInterval!=0){
 			curFrame= Time.frameCount;
 		}
 	}

@@ -64,10 +64,10 @@ public class cannonProjectile : MonoBehaviour {
 	/// <summary>
 	/// All three damage values stay 0 until this runs.
 	/// </summary>
-	public void setUpDmg(projectileInfo bxx){
-		hullDamage = bxx.hullDamage;
-		sailDamage = bxx.sailDamage;
-		crewChanceDmg = bxx.crewPercentageDmg;
+	public void setUpDmg(projectileInfo info){
+		hullDamage = info.hullDamage;
+		sailDamage = info.sailDamage;
+		crewChanceDmg = info.crewPercentageDmg;
 	}
 	
 }

@@ -21,8 +21,8 @@ public class laneManager : MonoBehaviour {
 	public void collectNodes(Transform laneParent,Transform[] laneNodes){
 		int index=0;
 		
-		foreach(Transform nodeBones in laneParent){
-			laneNodes[index] = nodeBones;
+		foreach(Transform node in laneParent){
+			laneNodes[index] = node;
 			index++;
 		}
 	}

@@ -61,12 +61,12 @@ public class netDataExchange : MonoBehaviour {
 			playerShipManagers[x] = (shipManager)playerShipTransforms[x].GetComponent("shipManager");
 		}
 		// INITIALIZE THE POSITIONS OF PLAYERS
-		int someRandomInt1=1;
+		int nextStartingNode=1;
 		// Starting nodes go 1, 5, 9, ..., which shipManager turns into indices 0, 4, 8. This runs
 		// after Instantiate's Awake but before the ship's Start reads the value.
-		for(int moveNode=0; moveNode < playerCount;moveNode++){
-			playerShipManagers[moveNode].startingNode = someRandomInt1;
-			someRandomInt1+=4;
+		for(int player=0; player < playerCount;player++){
+			playerShipManagers[player].startingNode = nextStartingNode;
+			nextStartingNode+=4;
 		}
 		// SETUP THE EXTRA COMPONENT
 		PlayCont = (playerControl)GetComponent("playerControl");
@@ -75,8 +75,8 @@ public class netDataExchange : MonoBehaviour {
 		oldCam.SetActiveRecursively(false);
 		GameObject newcam = (GameObject)Instantiate(camOrbit,playerShipTransforms[myID].transform.position,Quaternion.identity);
 		newcam.transform.parent = playerShipTransforms[myID].transform;
-		MouseOrbit mscall = (MouseOrbit)newcam.GetComponent("MouseOrbit");
-		mscall.target = playerShipTransforms[myID].transform;
+		MouseOrbit orbit = (MouseOrbit)newcam.GetComponent("MouseOrbit");
+		orbit.target = playerShipTransforms[myID].transform;
 		
 		// call the components
 		PlayCont.initAll();
@@ -120,11 +120,11 @@ public class netDataExchange : MonoBehaviour {
 		playerShipManagers[id].changeLane(where);
 	}
 	[RPC]
-	public void iSpeed(int id,float speedy){
+	public void iSpeed(int id,float speed){
 		if(!isKnownPlayer(id)){
 			return;
 		}
-		playerShipManagers[id].shipMovementSpeed = speedy;
+		playerShipManagers[id].shipMovementSpeed = speed;
 	}
 		[RPC]
 	public void iPosRot(int id,Vector3 pos,Quaternion rot){
@@ -142,17 +142,17 @@ public class netDataExchange : MonoBehaviour {
 	}
 	
 	public void showGUISTAT(){
-		float height = 5;
+		float left = 5;
 		// Boxes are laid out left to right at x = 5, 110, 215, ..., all at y = 320.
 		for(int x=0;x<playerCount;x++){
-				ShowStats(height,320,100,100,x);
-				height+=105;
+				ShowStats(left,320,100,100,x);
+				left+=105;
 		}
 	}
 	
-	public void ShowStats(float a,float b,float c,float d,int playerID)
+	public void ShowStats(float left,float top,float width,float height,int playerID)
 	{
-		GUI.BeginGroup(new Rect (a, b, c, d));
+		GUI.BeginGroup(new Rect (left, top, width, height));
 		
 		
 		// We want a box

@@ -91,9 +91,9 @@ public class playerControl : MonoBehaviour {
 		GUI.EndGroup ();
 	}
 	
-	public void changeArmament(int axx)
+	public void changeArmament(int projectileIndex)
 	{
-		myShipManager.CannonSettings.projInUse = myShipManager.projectiles[axx];
+		myShipManager.CannonSettings.projInUse = myShipManager.projectiles[projectileIndex];
 	}
 	
 	public void sendmyPosRot()

@@ -317,17 +317,17 @@ public class shipManager : MonoBehaviour {
 	public void sinkShip(){
 			// Every child collider stops colliding with the sea collider.
 			Collider[] colliders = this.GetComponentsInChildren<Collider>();
-			foreach (Collider colliderz in colliders)
+			foreach (Collider childCollider in colliders)
 			{
-				Physics.IgnoreCollision(colliderz,theSea);
+				Physics.IgnoreCollision(childCollider,theSea);
 			}
 			
 			// Only MonoBehaviours on this GameObject are disabled and their invokes cancelled, this
 			// one included; children keep theirs. The circling goes on with no speed, so the ship
 			// only falls.
-			MonoBehaviour[] sctipts= this.GetComponents<MonoBehaviour>();
+			MonoBehaviour[] scripts= this.GetComponents<MonoBehaviour>();
 			
-			foreach (MonoBehaviour script in sctipts){
+			foreach (MonoBehaviour script in scripts){
 			     script.enabled = false;
 			     script.CancelInvoke();
 			}
