@@ -53,7 +53,7 @@ public class CometDetector : MonoBehaviour {
 		var cols = Physics.OverlapSphere(transform.position, scanRadius, MeteorLayer);
         if (cols.Length > 0) {
 			if (isOn) {
-				System.Collections.Generic.List<Vector3> tmpV3 = new System.Collections.Generic.List<Vector3>(0);
+				System.Collections.Generic.List<Vector3> blips = new System.Collections.Generic.List<Vector3>(0);
         		for (var i = 0; i < cols.Length; i++) {
 					if (cols[i].gameObject.name == "Comet(Clone)" || cols[i].gameObject.name == "HugeAsteroid(Clone)") {
 						GUIManager.instance.showGUIText(2, false);
@@ -63,10 +63,10 @@ public class CometDetector : MonoBehaviour {
 						if (!GUIManager.instance.isBlinking(7)) {
 							GUIManager.instance.blinkText(7, 1, 10f, 0.1f);
 						}
-						tmpV3.Add(GameManager.instance.FPSPlayer.transform.InverseTransformPoint(cols[i].gameObject.transform.position));
+						blips.Add(GameManager.instance.FPSPlayer.transform.InverseTransformPoint(cols[i].gameObject.transform.position));
 					}
 				}
-				targets = tmpV3.ToArray();
+				targets = blips.ToArray();
 			}
         } else {
 			if (targets.Length > 0) {

@@ -65,7 +65,7 @@ public class MeteorChild : MonoBehaviour {
         }
     }
 
-    public void mc_setup(float avglife, float avgdmg, int myG, int asType)
+    public void mc_setup(float avglife, float avgdmg, int group, int asType)
     {
         if (asType == 3)
         {
@@ -77,7 +77,7 @@ public class MeteorChild : MonoBehaviour {
             life = avglife * transform.parent.localScale.x;
             damage = avgdmg * transform.parent.localScale.x;
         }
-        myGroup = myG;
+        myGroup = group;
         asteriodType = asType;
         
     }

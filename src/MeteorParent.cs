@@ -15,8 +15,8 @@ public class MeteorParent : MonoBehaviour {
 	
 	private float RotSpeed = 3.0f;
 
-	public void mp_start(int lane,float speedi,bool looppath){
-		MovSpeed = speedi;
+	public void mp_start(int lane,float speed,bool looppath){
+		MovSpeed = speed;
 		currentLane = lane;
 		loopedPath = looppath;
 		StartCoroutine(startCircling());

@@ -25,17 +25,17 @@ public class ScanTron : MonoBehaviour {
 	public void builder_registerMyIntegration() {
 		if (integrationID == 0) {
 			GameObject cannonGroup = GameObject.Find("/xCannons/cannonGroup-0");
-			List<int> tmpListInt = new List<int>(0);
+			List<int> usedIDs = new List<int>(0);
 			foreach (Transform child in cannonGroup.transform) {
 				string[] splitArray = child.gameObject.name.Split(new char[] { '_' });
 				if ((splitArray.Length > 2) && (splitArray[0] == "ScanTron" || splitArray[0] == "Directron")) {
-					tmpListInt.Add(int.Parse(splitArray[2]));
+					usedIDs.Add(int.Parse(splitArray[2]));
 				}
 			}
 			int newID = 3;
 			bool isFound = true;
 			while (isFound) {
-				if (tmpListInt.Contains(newID)) {
+				if (usedIDs.Contains(newID)) {
 					newID++;
 				} else {
 					isFound = false;
@@ -54,9 +54,9 @@ public class ScanTron : MonoBehaviour {
 		foreach (Transform child in cannonGroup.transform) {
 			string[] splitArray = child.gameObject.name.Split(new char[] { '_' });
 			if (splitArray.Length > 2 && int.Parse(splitArray[2]) == integrationID) {
-				aiIntegratable tmpAI = child.gameObject.GetComponent<aiIntegratable>();
-				if (tmpAI) {
-					Integrate(tmpAI, true);
+				aiIntegratable unit = child.gameObject.GetComponent<aiIntegratable>();
+				if (unit) {
+					Integrate(unit, true);
 				}
 			}
 		}
@@ -69,9 +69,9 @@ public class ScanTron : MonoBehaviour {
 		foreach (Transform child in cannonGroup.transform) {
 			string[] splitArray = child.gameObject.name.Split(new char[] { '_' });
 			if (splitArray.Length > 2 && int.Parse(splitArray[2]) == integrationID) {
-				aiIntegratable tmpAI = child.gameObject.GetComponent<aiIntegratable>();
-				if (tmpAI) {
-					Integrate(tmpAI, false);
+				aiIntegratable unit = child.gameObject.GetComponent<aiIntegratable>();
+				if (unit) {
+					Integrate(unit, false);
 				}
 			}
 		}
@@ -86,44 +86,44 @@ public class ScanTron : MonoBehaviour {
 		}
 	}
 	
-	public void Integrate(aiIntegratable _o, bool putLine) {
-		if (_o && !_o.AiIsTaken()) {
-			_o.AiSetIsTaken(true);
-			_o.AiSetOwner(gameObject);
-			units.Add(_o);
-			unitsGO.Add(_o.gameObject);
+	public void Integrate(aiIntegratable unit, bool putLine) {
+		if (unit && !unit.AiIsTaken()) {
+			unit.AiSetIsTaken(true);
+			unit.AiSetOwner(gameObject);
+			units.Add(unit);
+			unitsGO.Add(unit.gameObject);
 			if (putLine) {
 				GameObject tmpLineGO = (GameObject)Instantiate(IntegrationLine, transform.position, Quaternion.identity);
 				LineRenderer tmpIntegLine = tmpLineGO.GetComponent<LineRenderer>();
 				tmpIntegLine.SetPosition (0, transform.position);
-				tmpIntegLine.SetPosition (1, _o.gameObject.transform.position);
+				tmpIntegLine.SetPosition (1, unit.gameObject.transform.position);
 				tmpIntegLine.useWorldSpace = true;
 				IntegLines.Add(tmpIntegLine);
 				IntegLinesGO.Add(tmpLineGO);
 			}
 
-			string[] splitNameArray = _o.gameObject.name.Split(new char[] { '_' });
-			_o.gameObject.name = splitNameArray[0] + "_" + splitNameArray[1] + "_" + integrationID;
+			string[] splitNameArray = unit.gameObject.name.Split(new char[] { '_' });
+			unit.gameObject.name = splitNameArray[0] + "_" + splitNameArray[1] + "_" + integrationID;
 		}
 	}
 	
-	public void Integrate2(aiIntegratable _o) {
-		if (_o && !_o.AiIsTaken()) {
-			_o.AiSetIsTaken(true);
-			_o.AiSetOwner(gameObject);
-			units.Add(_o);
-			unitsGO.Add(_o.gameObject);
+	public void Integrate2(aiIntegratable unit) {
+		if (unit && !unit.AiIsTaken()) {
+			unit.AiSetIsTaken(true);
+			unit.AiSetOwner(gameObject);
+			units.Add(unit);
+			unitsGO.Add(unit.gameObject);
 
 			GameObject tmpLineGO = (GameObject)Instantiate(IntegrationLine, transform.position, Quaternion.identity);
 			LineRenderer tmpIntegLine = tmpLineGO.GetComponent<LineRenderer>();
 			tmpIntegLine.SetPosition (0, transform.position);
-			tmpIntegLine.SetPosition (1, _o.gameObject.transform.position);	
+			tmpIntegLine.SetPosition (1, unit.gameObject.transform.position);	
 			tmpIntegLine.useWorldSpace = true;
 			IntegLines.Add(tmpIntegLine);
 			IntegLinesGO.Add(tmpLineGO);
 			
-			string[] splitNameArray = _o.gameObject.name.Split(new char[] { '_' });
-			_o.gameObject.name = splitNameArray[0] + "_" + splitNameArray[1] + "_" + integrationID;
+			string[] splitNameArray = unit.gameObject.name.Split(new char[] { '_' });
+			unit.gameObject.name = splitNameArray[0] + "_" + splitNameArray[1] + "_" + integrationID;
 		}
 	}
 	
@@ -147,11 +147,11 @@ public class ScanTron : MonoBehaviour {
 		}
 	}
 	
-	public void Disintegrate(aiIntegratable _o) {
-		string[] splitNameArray = _o.gameObject.name.Split(new char[] { '_' });
-		_o.gameObject.name = splitNameArray[0] + "_" + splitNameArray[1] + "_" + 2;
-		units.Remove(_o);
-		unitsGO.Remove(_o.gameObject);
+	public void Disintegrate(aiIntegratable unit) {
+		string[] splitNameArray = unit.gameObject.name.Split(new char[] { '_' });
+		unit.gameObject.name = splitNameArray[0] + "_" + splitNameArray[1] + "_" + 2;
+		units.Remove(unit);
+		unitsGO.Remove(unit.gameObject);
 		units.TrimExcess();
 		unitsGO.TrimExcess();
 		resetIntegrationLines();

@@ -108,11 +108,11 @@ public class Upgradable : MonoBehaviour {
 				{
 					if(!isInteg && GUILayout.Button("Start Integrating"))
 					{
-						builder scrollBuild = GameObject.Find("/zBuilder").GetComponent<builder>();
-						if(!scrollBuild.isIntegrating)
+						builder build = GameObject.Find("/zBuilder").GetComponent<builder>();
+						if(!build.isIntegrating)
 						{
-							scrollBuild.Integrator = gameObject;
-							scrollBuild.isIntegrating = true;
+							build.Integrator = gameObject;
+							build.isIntegrating = true;
 							isInteg = true;
 						}
 					}		

@@ -8,10 +8,10 @@ public class aiIntegratable : MonoBehaviour {
     private bool isTaken = false;
     private GameObject master;
 
-    public void AiEngage(GameObject _target)
+    public void AiEngage(GameObject target)
     {
         isControlled = true;
-        gameObject.SendMessage(functionEngage, _target, SendMessageOptions.DontRequireReceiver);
+        gameObject.SendMessage(functionEngage, target, SendMessageOptions.DontRequireReceiver);
     }
 
     public bool AiIsControlled()
@@ -19,19 +19,19 @@ public class aiIntegratable : MonoBehaviour {
         return isControlled;
     }
 
-    public void AiSetIsControlled(bool _a)
+    public void AiSetIsControlled(bool controlled)
     {
-        isControlled = _a;
+        isControlled = controlled;
     }
 
-    public void AiSetIsTaken(bool _a)
+    public void AiSetIsTaken(bool taken)
     {
-        isTaken = _a;
+        isTaken = taken;
     }
 
-    public void AiSetOwner(GameObject _p)
+    public void AiSetOwner(GameObject owner)
     {
-        master = _p;
+        master = owner;
 
     }
 

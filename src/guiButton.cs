@@ -36,21 +36,21 @@ public class guiButton : MonoBehaviour {
 
 			Vector3 relEnd = ending - center;
 			
-			GameObject firedProjectile;
-			firedProjectile = Instantiate(projectilePlane,
+			GameObject button;
+			button = Instantiate(projectilePlane,
 					projectileCurPos,
 					Quaternion.identity)
 					as GameObject;
-			firedProjectile.transform.parent = steeringWheel.transform;
-			firedProjectile.transform.localScale = projectilePlaneScale;
-			firedProjectile.transform.localPosition =
+			button.transform.parent = steeringWheel.transform;
+			button.transform.localScale = projectilePlaneScale;
+			button.transform.localPosition =
 			Vector3.Slerp(relCenter, relEnd, z*0.0851f)
 			+ new Vector3(0,0.1f,0);
-			projectileCurPos = firedProjectile.transform.localPosition;
+			projectileCurPos = button.transform.localPosition;
 			projectileCurPos += center;
 			
 			projectilePlaneEuler.y = 90+rotYrem;
-			firedProjectile.transform.localEulerAngles = 
+			button.transform.localEulerAngles = 
 			projectilePlaneEuler;
 			posXrem = posXrem+posXoffset;
 			posZrem = posZrem+posZoffset;

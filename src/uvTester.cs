@@ -17,20 +17,20 @@ public class uvTester : MonoBehaviour {
 	
 	}
 	
-	public void readUV(Mesh xmesh)
+	public void readUV(Mesh mesh)
 	{
-		Debug.Log(xmesh.uv.Length+" "+xmesh.vertices.Length);
-		for(int u=0;u<xmesh.uv.Length;u++)
+		Debug.Log(mesh.uv.Length+" "+mesh.vertices.Length);
+		for(int u=0;u<mesh.uv.Length;u++)
 		{
-			Debug.Log(xmesh.uv[u]);
+			Debug.Log(mesh.uv[u]);
 		}
 	}
 
-	public void readNormals(Mesh xmesh)
+	public void readNormals(Mesh mesh)
 	{
-		for(int u=0;u<xmesh.normals.Length;u++)
+		for(int u=0;u<mesh.normals.Length;u++)
 		{
-			Debug.Log(xmesh.normals[u]);
+			Debug.Log(mesh.normals[u]);
 		}
 	}
 }
