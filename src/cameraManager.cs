@@ -5,8 +5,6 @@ public class cameraManager : MonoBehaviour {
 	public GameObject[] gameCameras;
     public int currentActiveCam = 0;
 
-    public cameraManager() { }
-
 	public void switchCamera()
 	{
 		int arrayLength = gameCameras.Length;
