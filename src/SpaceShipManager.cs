@@ -1,3 +1,7 @@
+/*
+ * The space game's ShipManager: the player's ship, its speed from the boosters and the block load, and
+ * its flight along the level's route. The naval match's ships run on shipManager (shipManager.cs).
+ */
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
