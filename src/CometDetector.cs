@@ -95,7 +95,7 @@ public class CometDetector : MonoBehaviour {
 	}
 	
 	public void setLevelFromName() {
-		string[] splitArray = name.Split(new char[] { '_' });
+		string[] splitArray = name.Split('_');
 		string tmpType = string.Empty;
 		if (splitArray.Length > 1) {
 			tmpType = splitArray[0];
@@ -109,7 +109,7 @@ public class CometDetector : MonoBehaviour {
 	}
 	
 	public void setLevelToName() {
-		string[] splitArray = name.Split(new char[] { '_' });
+		string[] splitArray = name.Split('_');
 		string tmpType = string.Empty;
 		if (splitArray.Length > 1) {
 			tmpType = splitArray[0];

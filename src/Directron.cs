@@ -30,7 +30,7 @@ public class Directron : MonoBehaviour {
 			GameObject cannonGroup = GameObject.Find("/xCannons/cannonGroup-0");
 			List<int> usedIDs = new List<int>(0);
 			foreach (Transform child in cannonGroup.transform) {
-				string[] splitArray = child.gameObject.name.Split(new char[] { '_' });
+				string[] splitArray = child.gameObject.name.Split('_');
 				if((splitArray.Length > 2) && (splitArray[0] == "ScanTron" || splitArray[0] == "Directron")) {
 					usedIDs.Add(int.Parse(splitArray[2]));
 				}
@@ -45,17 +45,17 @@ public class Directron : MonoBehaviour {
 				}
 			}
 			integrationID = newID;
-			string[] splitNameArray = gameObject.name.Split(new char[] { '_' });
+			string[] splitNameArray = gameObject.name.Split('_');
 			gameObject.name = splitNameArray[0] + "_" + splitNameArray[1] + "_" + newID; 
 		}
 	}
 	
 	public void builder_initiateMyExistingIntegration() {
-		string[] splitNameArray = gameObject.name.Split(new char[] { '_' });
+		string[] splitNameArray = gameObject.name.Split('_');
 		integrationID = int.Parse(splitNameArray[2]);
 		GameObject cannonGroup = GameObject.Find("/xCannons/cannonGroup-0");
 		foreach (Transform child in cannonGroup.transform) {
-			string[] splitArray = child.gameObject.name.Split(new char[] { '_' });
+			string[] splitArray = child.gameObject.name.Split('_');
 			if (splitArray.Length > 2 && int.Parse(splitArray[2]) == integrationID) {
 				aiIntegratable unit = child.gameObject.GetComponent<aiIntegratable>();
 				if (unit) {
@@ -66,11 +66,11 @@ public class Directron : MonoBehaviour {
 	}
 	
 	public void shipBuilder_initiateMyExistingIntegration() {
-		string[] splitNameArray = gameObject.name.Split(new char[] { '_' });
+		string[] splitNameArray = gameObject.name.Split('_');
 		integrationID = int.Parse(splitNameArray[2]);
 		GameObject cannonGroup = GameObject.Find("/Player/Cannon Group 0");
 		foreach (Transform child in cannonGroup.transform) {
-			string[] splitArray = child.gameObject.name.Split(new char[] { '_' });
+			string[] splitArray = child.gameObject.name.Split('_');
 			if (splitArray.Length > 2 && int.Parse(splitArray[2]) == integrationID) {
 				aiIntegratable unit = child.gameObject.GetComponent<aiIntegratable>();
 				if (unit) {
@@ -104,7 +104,7 @@ public class Directron : MonoBehaviour {
 				IntegLines.Add(tmpIntegLine);
 				IntegLinesGO.Add(tmpLineGO);
 			}
-			string[] splitNameArray = unit.gameObject.name.Split(new char[] { '_' });
+			string[] splitNameArray = unit.gameObject.name.Split('_');
 			unit.gameObject.name = splitNameArray[0] + "_" + splitNameArray[1] + "_" + integrationID;
 		}
 	}
@@ -124,7 +124,7 @@ public class Directron : MonoBehaviour {
 			IntegLines.Add(tmpIntegLine);
 			IntegLinesGO.Add(tmpLineGO);
 			
-			string[] splitNameArray = unit.gameObject.name.Split(new char[] { '_' });
+			string[] splitNameArray = unit.gameObject.name.Split('_');
 			unit.gameObject.name = splitNameArray[0] + "_" + splitNameArray[1] + "_" + integrationID;
 		}
 	}
@@ -150,7 +150,7 @@ public class Directron : MonoBehaviour {
 	}
 	
 	public void Disintegrate(aiIntegratable unit) {
-		string[] splitNameArray = unit.gameObject.name.Split(new char[] { '_' });
+		string[] splitNameArray = unit.gameObject.name.Split('_');
 		unit.gameObject.name = splitNameArray[0] + "_" + splitNameArray[1] + "_" + 2;
 		units.Remove(unit);
 		unitsGO.Remove(unit.gameObject);
@@ -204,7 +204,7 @@ public class Directron : MonoBehaviour {
 	}
 	
 	public void setLevelFromName() {
-		string[] splitArray = name.Split(new char[] { '_' });
+		string[] splitArray = name.Split('_');
 		string tmpType = string.Empty;
 		if (splitArray.Length > 1) {
 			tmpType = splitArray[0];
@@ -218,7 +218,7 @@ public class Directron : MonoBehaviour {
 	}
 	
 	public void setLevelToName() {
-		string[] splitArray = name.Split(new char[] { '_' });
+		string[] splitArray = name.Split('_');
 		string tmpType = string.Empty;
 		if (splitArray.Length > 1) {
 			tmpType = splitArray[0];

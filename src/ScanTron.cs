@@ -27,7 +27,7 @@ public class ScanTron : MonoBehaviour {
 			GameObject cannonGroup = GameObject.Find("/xCannons/cannonGroup-0");
 			List<int> usedIDs = new List<int>(0);
 			foreach (Transform child in cannonGroup.transform) {
-				string[] splitArray = child.gameObject.name.Split(new char[] { '_' });
+				string[] splitArray = child.gameObject.name.Split('_');
 				if ((splitArray.Length > 2) && (splitArray[0] == "ScanTron" || splitArray[0] == "Directron")) {
 					usedIDs.Add(int.Parse(splitArray[2]));
 				}
@@ -42,17 +42,17 @@ public class ScanTron : MonoBehaviour {
 				}
 			}
 			integrationID = newID;
-			string[] splitNameArray = gameObject.name.Split(new char[] { '_' });
+			string[] splitNameArray = gameObject.name.Split('_');
 			gameObject.name = splitNameArray[0] + "_" + splitNameArray[1] + "_" + newID; 
 		}
 	}
 
 	public void builder_initiateMyExistingIntegration() {
-		string[] splitNameArray = gameObject.name.Split(new char[] { '_' });
+		string[] splitNameArray = gameObject.name.Split('_');
 		integrationID = int.Parse(splitNameArray[2]);
 		GameObject cannonGroup = GameObject.Find("/xCannons/cannonGroup-0");
 		foreach (Transform child in cannonGroup.transform) {
-			string[] splitArray = child.gameObject.name.Split(new char[] { '_' });
+			string[] splitArray = child.gameObject.name.Split('_');
 			if (splitArray.Length > 2 && int.Parse(splitArray[2]) == integrationID) {
 				aiIntegratable unit = child.gameObject.GetComponent<aiIntegratable>();
 				if (unit) {
@@ -63,11 +63,11 @@ public class ScanTron : MonoBehaviour {
 	}
 	
 	public void shipBuilder_initiateMyExistingIntegration() {
-		string[] splitNameArray = gameObject.name.Split(new char[] { '_' });
+		string[] splitNameArray = gameObject.name.Split('_');
 		integrationID = int.Parse(splitNameArray[2]);
 		GameObject cannonGroup = GameObject.Find("/Player/Cannon Group 0");
 		foreach (Transform child in cannonGroup.transform) {
-			string[] splitArray = child.gameObject.name.Split(new char[] { '_' });
+			string[] splitArray = child.gameObject.name.Split('_');
 			if (splitArray.Length > 2 && int.Parse(splitArray[2]) == integrationID) {
 				aiIntegratable unit = child.gameObject.GetComponent<aiIntegratable>();
 				if (unit) {
@@ -102,7 +102,7 @@ public class ScanTron : MonoBehaviour {
 				IntegLinesGO.Add(tmpLineGO);
 			}
 
-			string[] splitNameArray = unit.gameObject.name.Split(new char[] { '_' });
+			string[] splitNameArray = unit.gameObject.name.Split('_');
 			unit.gameObject.name = splitNameArray[0] + "_" + splitNameArray[1] + "_" + integrationID;
 		}
 	}
@@ -122,7 +122,7 @@ public class ScanTron : MonoBehaviour {
 			IntegLines.Add(tmpIntegLine);
 			IntegLinesGO.Add(tmpLineGO);
 			
-			string[] splitNameArray = unit.gameObject.name.Split(new char[] { '_' });
+			string[] splitNameArray = unit.gameObject.name.Split('_');
 			unit.gameObject.name = splitNameArray[0] + "_" + splitNameArray[1] + "_" + integrationID;
 		}
 	}
@@ -148,7 +148,7 @@ public class ScanTron : MonoBehaviour {
 	}
 	
 	public void Disintegrate(aiIntegratable unit) {
-		string[] splitNameArray = unit.gameObject.name.Split(new char[] { '_' });
+		string[] splitNameArray = unit.gameObject.name.Split('_');
 		unit.gameObject.name = splitNameArray[0] + "_" + splitNameArray[1] + "_" + 2;
 		units.Remove(unit);
 		unitsGO.Remove(unit.gameObject);
@@ -222,7 +222,7 @@ public class ScanTron : MonoBehaviour {
 	}
 	
 	public void setLevelFromName() {
-		string[] splitArray = name.Split(new char[] { '_' });
+		string[] splitArray = name.Split('_');
 		string tmpType = string.Empty;
 		if (splitArray.Length > 1) {
 			tmpType = splitArray[0];
@@ -236,7 +236,7 @@ public class ScanTron : MonoBehaviour {
 	}
 	
 	public void setLevelToName() {
-		string[] splitArray = name.Split(new char[] { '_' });
+		string[] splitArray = name.Split('_');
 		string tmpType = string.Empty;
 		if (splitArray.Length > 1) {
 			tmpType = splitArray[0];
