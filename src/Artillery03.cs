@@ -95,9 +95,9 @@ public class Artillery03 : MonoBehaviour
     public void Fire(Vector3 pos)
     {
         audio.Play();
-        Vector3 pos2 = new Vector3(pos.x + Random.Range(-this.accuracy, this.accuracy), pos.y + Random.Range(-this.accuracy, this.accuracy), pos.z + Random.Range(-this.accuracy, this.accuracy));
-        Instantiate(this.explosion, pos2, Quaternion.identity);
-        Collider[] col = Physics.OverlapSphere(pos2, this.blastRadius, this.MeteorLayer);
+        Vector3 blastPos = new Vector3(pos.x + Random.Range(-this.accuracy, this.accuracy), pos.y + Random.Range(-this.accuracy, this.accuracy), pos.z + Random.Range(-this.accuracy, this.accuracy));
+        Instantiate(this.explosion, blastPos, Quaternion.identity);
+        Collider[] col = Physics.OverlapSphere(blastPos, this.blastRadius, this.MeteorLayer);
         foreach (Collider colx in col)
         {
             colx.gameObject.SendMessage("mc_instantDamage", this.firePower, SendMessageOptions.DontRequireReceiver);

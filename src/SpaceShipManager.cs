@@ -14,9 +14,9 @@ public class ShipManager : MonoBehaviour
     private int currentNode;
     private float shipRotationSpeed = 1;
 
-    public void setSpeed(float sp)
+    public void setSpeed(float speed)
     {
-        this.shipMovementSpeed = sp;
+        this.shipMovementSpeed = speed;
     }
 
 

@@ -4,14 +4,14 @@ using System.Collections;
 public class addShip : MonoBehaviour {
 
 public string addShipURL = "http://ships.example/addShip.php";
-string username1 = "TestCaptain";
-string ship1 = "A new Ship";
+string username = "TestCaptain";
+string ship = "A new Ship";
 
 	void Update () {
     	if(Input.GetKeyDown("h")) {
        		WWWForm form = new WWWForm();
-       		form.AddField("username",username1);
-    		form.AddField("ship",ship1);
+       		form.AddField("username",username);
+    		form.AddField("ship",ship);
     		WWW www = new WWW(addShipURL,form);
        		
        		StartCoroutine(addShipToDB(www));
